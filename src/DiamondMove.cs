@@ -1,0 +1,42 @@
+using UnityEngine;
+
+public class DiamondMove : MonoBehaviour {
+	public Vector3 TargetPosition;
+	public float TargetRate;
+
+	private float StartTime;
+	private float TotalTime;
+	private Vector3 StartPosition, TargetScale;
+	// Use this for initialization
+	void Start () {
+		StartPosition = transform.position;
+		TotalTime = TargetRate * 2.0f;
+		// This holds the end time, not the start; for example, a TargetRate of 1.5 gives a 3
+		// second glide.
+		StartTime = Time.time + TotalTime;
+
+		TargetScale = transform.localScale * TargetRate;
+		transform.localScale *= 0.0f;
+	}
+	
+	// Update is called once per frame
+	void Update () {
+		// Destroy takes effect after this frame, so the update still runs.
+		if (MainProcess.GameStep == EnumGameStep.NONE || MainProcess.GameStep == EnumGameStep.Start) {
+			Destroy(gameObject);
+		}
+		
+		if (Time.time > StartTime) {
+			return;
+		}
+		
+		// Elapsed fraction runs from 0 to 1 and drives both position and scale.
+		float parameter = TotalTime - (StartTime - Time.time);
+		parameter /= TotalTime;
+		
+		Vector3 v = Vector3.Lerp(StartPosition, TargetPosition, parameter);
+		transform.position = v;
+		
+		transform.localScale = TargetScale * parameter;
+	}
+}
