@@ -468,7 +468,7 @@ public class ChooseProcess : MonoBehaviour
 
 		void OnGUI()
 		{
-			if (DeviceProcess.ProcessType != DeviceProcess.enumType.None)
+			if (DeviceProcess.ProcessType != EnumDeviceProcessType.None)
 			{
 				return;
 			}
@@ -478,7 +478,7 @@ public class ChooseProcess : MonoBehaviour
 	void Update()
 	{
 		// While the device check is running, all menu input is ignored.
-		if (DeviceProcess.ProcessType != DeviceProcess.enumType.None)
+		if (DeviceProcess.ProcessType != EnumDeviceProcessType.None)
 		{
 			return;
 		}

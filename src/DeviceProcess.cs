@@ -211,7 +211,7 @@ public class DeviceProcess : MonoBehaviour {
 		{
 			if (Input.GetKeyDown(KeyCode.Escape)) GlobalSetting.DeviceCheckExitGame();
 			else if (Input.GetKeyDown(KeyCode.F8)) GlobalSetting.DeviceCheckExitGame();
-			else if (Msg.IndexOf("CloseVelnevoAPP", 0) >= 0) GlobalSetting.CloseVelnevoAPP();
+			else if (Msg.IndexOf("CloseVelnevoAPP", 0) >= 0) StartCoroutine(GlobalSetting.CloseVelnevoAPP());
 		}
 	}
 	/// <summary>

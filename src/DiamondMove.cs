@@ -22,7 +22,7 @@ public class DiamondMove : MonoBehaviour {
 	// Update is called once per frame
 	void Update () {
 		// Destroy takes effect after this frame, so the update still runs.
-		if (MainProcess.GameStep == EnumGameStep.NONE || MainProcess.GameStep == EnumGameStep.Start) {
+		if (MainProcess.GameStep == EnumGameStep.None || MainProcess.GameStep == EnumGameStep.Start) {
 			Destroy(gameObject);
 		}
 		

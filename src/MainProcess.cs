@@ -418,7 +418,7 @@ public class MainProcess : MonoBehaviour
 
         // While the device screen is up, the game pauses itself (except in Training) and draws
         // nothing else.
-        if (DeviceProcess.ProcessType != DeviceProcess.EnumProcessType.NormalProcess)
+        if (DeviceProcess.ProcessType != EnumDeviceProcessType.None)
         {
             if (GameMode != (int)EnumGameMode.EnumGameMode_Training && IsGamePause == false)
             {
@@ -872,7 +872,7 @@ public class MainProcess : MonoBehaviour
     /// </summary>
     void Update()
     {
-        if (DeviceProcess.ProcessType != DeviceProcess.EnumProcessType.NormalProcess) return;
+        if (DeviceProcess.ProcessType != EnumDeviceProcessType.None) return;
         if (!p1 || !p2) return;
         if (IsGamePause == true) return;
         else if (GameMode == (int)EnumGameMode.EnumGameMode_Training)

@@ -65,7 +65,7 @@ public class MenuChooseButton : MonoBehaviour {
 		
 	private void OnMouseDown()
 	{
-		if(DeviceProcess.ProcessType != enumProcessType.Busy)
+		if(DeviceProcess.ProcessType != EnumDeviceProcessType.None)
 		{
 			return;
 		}
@@ -151,7 +151,7 @@ public class MenuChooseButton : MonoBehaviour {
 	
 	private void OnMouseEnter()
 	{
-		if(DeviceProcess.ProcessType != enumProcessType.Busy)
+		if(DeviceProcess.ProcessType != EnumDeviceProcessType.None)
 		{
 			return;
 		}
@@ -186,7 +186,7 @@ public class MenuChooseButton : MonoBehaviour {
 
 	private void OnMouseExit()
 	{
-		if(DeviceProcess.ProcessType != enumProcessType.Busy)
+		if(DeviceProcess.ProcessType != EnumDeviceProcessType.None)
 		{
 			return;
 		}

@@ -78,7 +78,7 @@ public class MenuChooseMode : MonoBehaviour {
 		
 	private void OnMouseDown()
 	{
-		if(DeviceProcess.ProcessType != enumProcessType.Busy)
+		if(DeviceProcess.ProcessType != EnumDeviceProcessType.None)
 		{
 			return;
 		}
@@ -152,7 +152,7 @@ public class MenuChooseMode : MonoBehaviour {
 	
 	private void OnMouseEnter()
 	{
-		if(DeviceProcess.ProcessType != enumProcessType.Busy)
+		if(DeviceProcess.ProcessType != EnumDeviceProcessType.None)
 		{
 			return;
 		}
@@ -194,7 +194,7 @@ public class MenuChooseMode : MonoBehaviour {
 
 	private void OnMouseExit()
 	{
-		if(DeviceProcess.ProcessType != enumProcessType.Busy)
+		if(DeviceProcess.ProcessType != EnumDeviceProcessType.None)
 		{
 			return;
 		}

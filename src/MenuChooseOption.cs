@@ -60,7 +60,7 @@ public class MenuChooseOption : MonoBehaviour
 		
 	private void DoMouseDown()
 	{
-		if(DeviceProcess.ProcessType != enumProcessType.Busy)
+		if(DeviceProcess.ProcessType != EnumDeviceProcessType.None)
 		{
 			return;
 		}
@@ -75,7 +75,7 @@ public class MenuChooseOption : MonoBehaviour
 
 	private void DoMouseEnter()
 	{
-		if(DeviceProcess.ProcessType != enumProcessType.Busy)
+		if(DeviceProcess.ProcessType != EnumDeviceProcessType.None)
 		{
 			return;
 		}
@@ -95,7 +95,7 @@ public class MenuChooseOption : MonoBehaviour
 
 	private void DoMouseExit()
 	{
-		if(DeviceProcess.ProcessType != enumProcessType.Busy)
+		if(DeviceProcess.ProcessType != EnumDeviceProcessType.None)
 		{
 			return;
 		}

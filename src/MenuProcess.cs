@@ -76,7 +76,7 @@ public class MenuProcess : MonoBehaviour
 
     private void OnGUI()
     {
-		if(DeviceProcess.ProcessType != enumProcessType.Busy)
+		if(DeviceProcess.ProcessType != EnumDeviceProcessType.None)
 		{
 			return;
 		}
@@ -102,7 +102,7 @@ public class MenuProcess : MonoBehaviour
 	// Update is called once per frame
 	void Update ()
 	{
-		if(DeviceProcess.ProcessType != enumProcessType.Busy)
+		if(DeviceProcess.ProcessType != EnumDeviceProcessType.None)
 		{
 			return;
 		}
@@ -174,9 +174,9 @@ public class MenuProcess : MonoBehaviour
 		{
 			MoveMenu(0, 1);
 		}
-		else if (GameKey.IndexOf("CloseAiwiAPP", 0) >= 0)
+		else if (GameKey.IndexOf("CloseVelnevoAPP", 0) >= 0)
 		{
-		    StartCoroutine(GlobalSetting.CloseAiwiAPP());
+		    StartCoroutine(GlobalSetting.CloseVelnevoAPP());
 		}
 	}
 	

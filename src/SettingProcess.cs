@@ -89,7 +89,7 @@ public class SettingProcess : MonoBehaviour {
 	}
 
 	void OnGUI(){
-		if(DeviceProcess.ProcessType != DeviceProcess.ProcessMode.DeviceProcess)	return;
+		if(DeviceProcess.ProcessType != EnumDeviceProcessType.None)	return;
 		GlobalSetting.ShowMouse();
 
 		string iKey="m"+MenuRow+","+MenuColumn;
@@ -106,7 +106,7 @@ public class SettingProcess : MonoBehaviour {
 		}
 	}
 	void Update () {
-		if(DeviceProcess.ProcessType != DeviceProcess.ProcessMode.DeviceProcess)	return;
+		if(DeviceProcess.ProcessType != EnumDeviceProcessType.None)	return;
 		if(DYMsgManager.IsEnable)	return;
 		CheckPadInput();
 		
