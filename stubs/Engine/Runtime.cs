@@ -69,6 +69,9 @@ namespace UnityEngine
 			Load(level);
 		}
 
+		/// <summary>The objects of the level and the kept ones, in the order they were made.</summary>
+		public static List<GameObject> Objects() { return new List<GameObject>(objects); }
+
 		public static void Seed(int seed) { Random.Source = new System.Random(seed); }
 
 		internal static void Register(GameObject go)

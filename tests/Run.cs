@@ -1,0 +1,88 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using UnityEngine;
+using Xunit;
+
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
+/// <summary>
+/// Starts the program the way the player stand-in does (fresh statics, the player's level set-ups,
+/// "MainMenu"), runs frames and feeds the phone queue; records what it logs, plays and sends.
+/// </summary>
+public static class Run
+{
+	public static List<string> Log = new List<string>();
+	public static List<string> Sounds = new List<string>();
+	static bool registered;
+	static string dataPath;
+
+	/// <summary>
+	/// A new run; keepSaved starts it with the preferences a previous run saved, full clears the
+	/// trial as the platform would after a purchase.
+	/// </summary>
+	public static void Start(bool paired = true, bool keepSaved = false, int seed = 1, bool full = false)
+	{
+		if (!registered)
+		{
+			SetUp.Register();
+			Engine.Output += line => Log.Add(line);
+			Engine.Sound += s => Sounds.Add(SetUp.Channel(s) + ":" + s.clip.name);
+			registered = true;
+		}
+		foreach (Type t in typeof(MainProcess).Assembly.GetTypes())
+			if (t.TypeInitializer != null && !t.ContainsGenericParameters) t.TypeInitializer.Invoke(null, null);
+		GameFifo.Reset();
+		if (full) GameFifo.IsDemo = false;
+		if (!keepSaved || dataPath == null)
+		{
+			dataPath = Path.Combine(Path.GetTempPath(), "archery-tests-" + Guid.NewGuid().ToString("N"));
+			Application.persistentDataPath = dataPath;
+		}
+		Log.Clear();
+		Sounds.Clear();
+		Engine.Seed(seed);
+		Engine.Boot("MainMenu");
+		Frames(2);
+		if (paired) Connect(1);
+	}
+
+	public static void Connect(int phone)
+	{
+		GameFifo.SetStatus(phone, enumDeviceStatus.good);
+		Frames(3);
+	}
+
+	public static void Frames(int n)
+	{
+		for (int i = 0; i < n && !Engine.HasQuit; i++) Engine.Frame();
+		Assert.Empty(Engine.Errors);
+	}
+
+	public static void Seconds(float s) { Frames((int)Math.Ceiling(s / Engine.FrameTime)); }
+
+	/// <summary>A phone's message, then a few frames for it to be read.</summary>
+	public static void Send(string msg, int frames = 3)
+	{
+		GameFifo.Receive(msg);
+		Frames(frames);
+	}
+
+	/// <summary>Runs frames until the condition holds, failing after the given seconds.</summary>
+	public static void Until(Func<bool> condition, float seconds, string what)
+	{
+		for (int i = 0; i < seconds / Engine.FrameTime; i++)
+		{
+			if (condition()) return;
+			Frames(1);
+		}
+		Assert.True(condition(), "timed out waiting for " + what);
+	}
+
+	public static GameObject Find(string name) { return GameObject.Find(name); }
+
+	public static bool Drawn(string texture) { return Engine.Drawing.Any(d => d.Name.EndsWith(texture)); }
+
+	public static bool Played(string sound) { return Sounds.Any(s => s.EndsWith(sound)); }
+}
