@@ -114,7 +114,7 @@ public static class Run
 			if (condition()) return;
 			Frames(1);
 		}
-		Assert.True(condition(), "timed out waiting for " + what);
+		Assert.True(condition(), "timed out waiting for " + what + "\n" + string.Join("\n", Log.Skip(Math.Max(0, Log.Count - 30))));
 	}
 
 	public static GameObject Find(string name) { return GameObject.Find(name); }

@@ -16,6 +16,7 @@ public static partial class SetUp
 		Engine.AddLevel("SettingMenu", SettingMenu);
 		Engine.AddLevel("Fighting", Fighting);
 		RegisterFighters();
+		RegisterFight();
 	}
 
 	/// <summary>An empty object, under the parent if one is given.</summary>
