@@ -1,7 +1,10 @@
 using System;
+using System.Collections;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
+using System.Reflection;
+using System.Runtime.CompilerServices;
 using UnityEngine;
 using Xunit;
 
@@ -31,8 +34,7 @@ public static class Run
 			Engine.Sound += s => Sounds.Add(SetUp.Channel(s) + ":" + s.clip.name);
 			registered = true;
 		}
-		foreach (Type t in typeof(MainProcess).Assembly.GetTypes())
-			if (t.TypeInitializer != null && !t.ContainsGenericParameters) t.TypeInitializer.Invoke(null, null);
+		ResetStatics();
 		GameFifo.Reset();
 		if (full) GameFifo.IsDemo = false;
 		if (!keepSaved || dataPath == null)
@@ -46,6 +48,41 @@ public static class Run
 		Engine.Boot("MainMenu");
 		Frames(2);
 		if (paired) Connect(1);
+	}
+
+	static Dictionary<FieldInfo, object> initial;
+
+	/// <summary>Puts every static field of the game back to its value at the program's start.</summary>
+	static void ResetStatics()
+	{
+		if (initial == null)
+		{
+			initial = new Dictionary<FieldInfo, object>();
+			foreach (Type t in typeof(MainProcess).Assembly.GetTypes())
+			{
+				if (t.Name.StartsWith("<") || t.ContainsGenericParameters) continue;
+				RuntimeHelpers.RunClassConstructor(t.TypeHandle);
+				foreach (FieldInfo f in t.GetFields(BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
+					if (!f.IsLiteral && !f.IsInitOnly) initial[f] = Copy(f.GetValue(null));
+			}
+		}
+		foreach (var p in initial) p.Key.SetValue(null, Copy(p.Value));
+	}
+
+	/// <summary>A copy of a start value that the run can change without touching the original.</summary>
+	static object Copy(object v)
+	{
+		if (v == null || v is string || v.GetType().IsValueType || v is UnityEngine.Object || v is Delegate) return v;
+		if (v is Array)
+		{
+			Array a = (Array)((Array)v).Clone();
+			if (a.Rank == 1) for (int i = 0; i < a.Length; i++) a.SetValue(Copy(a.GetValue(i)), i);
+			return a;
+		}
+		if (v is ArrayList) { ArrayList l = new ArrayList(); foreach (object o in (ArrayList)v) l.Add(Copy(o)); return l; }
+		if (v is Hashtable) { Hashtable h = new Hashtable(); foreach (DictionaryEntry e in (Hashtable)v) h[e.Key] = Copy(e.Value); return h; }
+		if (v is Queue) return new Queue(((Queue)v).ToArray());
+		return typeof(object).GetMethod("MemberwiseClone", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(v, null);
 	}
 
 	public static void Connect(int phone)
