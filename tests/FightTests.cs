@@ -86,6 +86,8 @@ public class FightTests
 		Run.Seconds(1.5f);
 		Assert.Equal(3, Fight.P1.NowActionType);
 		Assert.True(Run.Drawn("Photos/UI/Aim"));
+		Run.Send("1P_Angle:800:-1200");
+		Assert.Equal(new Vector3(-0.08f, -0.12f, 0), Fight.P1.AimNowPosition);
 		Run.Send("1P_Shoot");
 		Run.Seconds(1.5f);
 		Assert.Equal(1, Fight.P1.TotalAttackCount);
