@@ -27,13 +27,13 @@ public static class Fight
 		Run.Until(() => MainProcess.GameStep == EnumGameStep.Fighting, 6, "the fight");
 	}
 
-	public static void Shoot()
+	public static void Shoot(string phone = "1P")
 	{
-		Run.Send("1P_Lift");
+		Run.Send(phone + "_Lift");
 		Run.Seconds(1);
-		Run.Send("1P_FetchArrow");
+		Run.Send(phone + "_FetchArrow");
 		Run.Seconds(1.5f);
-		Run.Send("1P_Shoot");
+		Run.Send(phone + "_Shoot");
 		Run.Seconds(1.5f);
 	}
 
