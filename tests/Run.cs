@@ -18,6 +18,8 @@ public static class Run
 {
 	public static List<string> Log = new List<string>();
 	public static List<string> Sounds = new List<string>();
+	/// <summary>Part of the text of script errors a test lets pass: a game fault it notes but does not test.</summary>
+	public static string KnownFault;
 	static bool registered;
 	static string dataPath;
 
@@ -44,6 +46,7 @@ public static class Run
 		}
 		Log.Clear();
 		Sounds.Clear();
+		KnownFault = null;
 		Engine.Seed(seed);
 		Engine.Boot("MainMenu");
 		Frames(2);
@@ -94,6 +97,7 @@ public static class Run
 	public static void Frames(int n)
 	{
 		for (int i = 0; i < n && !Engine.HasQuit; i++) Engine.Frame();
+		if (KnownFault != null) Engine.Errors.RemoveAll(e => e.Contains(KnownFault));
 		Assert.Empty(Engine.Errors);
 	}
 
