@@ -17,7 +17,7 @@ public static class Program
 		SetUp.Register();
 		Engine.Output += Console.WriteLine;
 		GameFifo.Output += line => Console.WriteLine("> " + line);
-		Engine.Sound += s => Console.WriteLine("sound " + SetUp.Channel(s) + ": " + s.clip.name);
+		Engine.Sound += s => Console.WriteLine("sound " + SetUp.Channel(s) + ": " + s.clip.name + " at volume " + s.volume.ToString("0.##"));
 
 		BlockingCollection<string> lines = new BlockingCollection<string>();
 		Thread reader = new Thread(() =>
