@@ -118,7 +118,8 @@ namespace UnityEngine
 		public float left { get { return x; } }
 		public float top { get { return y; } }
 		public bool Contains(Vector3 p) { return p.x >= x && p.y >= y && p.x <= x + width && p.y <= y + height; }
-		public override string ToString() { return string.Format(System.Globalization.CultureInfo.InvariantCulture, "({0:F0}, {1:F0}, {2:F0}, {3:F0})", x, y, width, height); }
+		public override string ToString() { return ToString("F0"); }
+		public string ToString(string format) { return string.Format(System.Globalization.CultureInfo.InvariantCulture, "({0:" + format + "}, {1:" + format + "}, {2:" + format + "}, {3:" + format + "})", x, y, width, height); }
 	}
 
 	public struct Color

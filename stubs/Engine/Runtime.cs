@@ -335,7 +335,12 @@ namespace UnityEngine
 			foreach (GameObject go in objects.ToArray())
 			{
 				GUITexture g = go.guiTexture;
-				if (g != null && Live(g) && g.texture != null) Drawing.Add(new Drawn { Name = g.texture.name, Rect = g.pixelInset });
+				if (g == null || !Live(g) || g.texture == null) continue;
+				// Centred on the object's viewport position, the scale's share of the screen plus the inset; y counted from the top.
+				Vector3 p = go.transform.position, s = go.transform.lossyScale;
+				Rect r = new Rect(p.x * Screen.width - s.x * Screen.width / 2 + g.pixelInset.x, 0, s.x * Screen.width + g.pixelInset.width, s.y * Screen.height + g.pixelInset.height);
+				r.y = Screen.height - (p.y * Screen.height - s.y * Screen.height / 2 + g.pixelInset.y) - r.height;
+				Drawing.Add(new Drawn { Name = g.texture.name, Rect = r });
 			}
 			foreach (var inv in invokes.ToArray())
 			{

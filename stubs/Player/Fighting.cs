@@ -52,7 +52,7 @@ public static partial class SetUp
 		Cam(Obj("Camera2"));
 		for (int i = 1; i <= 2; i++)
 		{
-			GameObject aim = Obj("AminedPic" + i);
+			GameObject aim = Obj("AminedPic" + i, null, 0.5f, 0.5f, 0);
 			aim.AddComponent<GUITexture>().texture = new Texture2D("Photos/UI/Aim");
 			aim.AddComponent<PlayerAim>();
 			Obj("PlayerMoveParticle" + i).AddComponent<ParticleEmitter>();

@@ -17,7 +17,7 @@ public static partial class SetUp
 		MenuButton(ui, "Button_Quit game", 0, 0, "exit", -1);
 		MenuButton(ui, "Button_Buy_All", 4, 0, string.Empty, -2);
 
-		GameObject loading = Obj("Loading");
+		GameObject loading = Scale(Obj("Loading", null, 0.5f, 0.5f, 0), 0, 0, 1);
 		loading.AddComponent<GUITexture>().texture = new Texture2D("Photos/UI/Loading");
 		loading.AddComponent<Loading>();
 

@@ -68,14 +68,21 @@ public static class Program
 		else GameFifo.Receive(line);
 	}
 
+	/// <summary>What the last frame drew, each 3D picture (with its alpha below 1) and the enabled cameras' viewport fractions.</summary>
 	static void Screen()
 	{
 		Console.WriteLine("screen " + UnityEngine.Screen.width + "x" + UnityEngine.Screen.height + ":");
 		foreach (Drawn d in Engine.Drawing) Console.WriteLine("  " + d);
 		foreach (GameObject go in Engine.Objects())
 		{
+			Renderer r = go.renderer;
+			if (r != null && r.enabled && go.activeInHierarchy && r.material.mainTexture != null)
+				Console.WriteLine("  picture " + go.name + ": " + r.material.mainTexture.name + (r.material.color.a < 1 ? " alpha " + r.material.color.a.ToString("0.##") : ""));
+		}
+		foreach (GameObject go in Engine.Objects())
+		{
 			Camera c = go.GetComponent<Camera>();
-			if (c != null && c.enabled && go.activeInHierarchy) Console.WriteLine("  camera " + go.name + " " + c.rect);
+			if (c != null && c.enabled && go.activeInHierarchy) Console.WriteLine("  camera " + go.name + " " + c.rect.ToString("F2"));
 		}
 	}
 }
