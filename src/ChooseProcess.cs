@@ -140,10 +140,11 @@ public class ChooseProcess : MonoBehaviour
 				SetAnimationMode(Pic2P, WrapMode.Loop);
 			}
 			ShowPlayers();
-			// Player 2 is placed before player 1. Both calls move the shared highlight, so the
-			// highlight ends on player 1's fighter.
+			// Player 2 is placed before player 1. Both calls move the shared highlight, which
+			// chooses for this step, so player 1's fighter is kept across the first call.
+			int Keep1P = MainProcess.Game1P;
 			ChoosePlayer2(MainProcess.Game2P);
-			ChoosePlayer1(MainProcess.Game1P);
+			ChoosePlayer1(Keep1P);
 			UIPlayer.animation["UI_Player_Start"].speed=1;
 			UIPlayer.animation.Play("UI_Player_Start");
 			UILevel.animation[UILevel.animation.clip.name].speed=-1;

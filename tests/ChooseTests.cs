@@ -108,7 +108,7 @@ public class ChooseTests
 		Run.Start(full: true);
 		Open();
 		// Slots by grid cell: japan, random, roma / china, england, indan.
-		foreach (var move in new[] { ("Right", 4, 1), ("Right", 5, 4), ("Right", 3, 2), ("Left", 5, 4), ("Down", 2, 3), ("Up", 5, 4), ("Left", 4, 1), ("Up", 1, 0) })
+		foreach (var move in new[] { ("Right", 4, 1), ("Right", 5, 4), ("Right", 3, 2), ("Left", 5, 4), ("Down", 2, 3), ("Up", 5, 4), ("Left", 4, 1), ("Up", 1, 0), ("Down", 4, 1) })
 		{
 			Run.Send("1P_Key:" + move.Item1);
 			Assert.Equal(move.Item3, MainProcess.Game1P);
@@ -128,7 +128,16 @@ public class ChooseTests
 		}
 		Enter();
 		Assert.Equal("Fighting", Application.loadedLevelName);
-		Assert.Equal(new[] { 0, 3 }, new[] { MainProcess.Game1P, MainProcess.GamePlace });
+		Assert.Equal(new[] { 1, 2, 3 }, new[] { MainProcess.Game1P, MainProcess.Game2P, MainProcess.GamePlace });
+		// Back to the main menu from the pause box: Single opens again on player 1's fighter, not the opponent's.
+		Run.Until(() => MainProcess.GameStep == EnumGameStep.StartConform, 6, "the confirm screen");
+		Run.Send("Key:Menu");
+		Run.Send("1P_Key:Right");
+		Run.Send("1P_Key:Enter", 10);
+		Open();
+		Assert.Equal(1, MainProcess.Game1P);
+		Enter();
+		Assert.Contains("1:sound/england-Show", Run.Sounds);
 	}
 
 	[Fact]
