@@ -1582,9 +1582,7 @@ public class MainProcess : MonoBehaviour
         {
             IsCameraPlay = true;
             cam.animation.Play(sAnimName);
-            anim.speed = 1;
-            // anim.speed is set to 1 just above, so the PlaySpeed argument has no effect;
-            // NextStepTime becomes the clip length.
+            anim.speed = PlaySpeed;
             NextStepTime = Time.time + (anim.length / anim.speed);
             cam.camera.depth = 3;
             cam.camera.enabled = true;

@@ -14,13 +14,14 @@ public class TwoPlayerTests
 		Run.Send("1P_Key:Enter", 10);
 	}
 
-	/// <summary>Phone 2 paired, each player's fighter and the arena, up to the confirm screen.</summary>
-	static void Begin()
+	/// <summary>Phone 2 paired, each player's fighter and the arena, up to the confirm screen; returns the time since the level loaded.</summary>
+	static float Begin()
 	{
 		Open();
 		Run.Connect(2);
 		foreach (string phone in new[] { "1P", "2P", "1P" }) Run.Send(phone + "_Key:Enter", 10);
 		Run.Until(() => MainProcess.GameStep == EnumGameStep.StartConform, 6, "the confirm screen");
+		return Time.timeSinceLevelLoad;
 	}
 
 	static string RoundResult()
@@ -66,7 +67,8 @@ public class TwoPlayerTests
 	[Fact]
 	public void BothConfirmThenEachPhoneDrivesItsOwnFighterOnASplitScreen()
 	{
-		Begin();
+		// With nobody confirming, the 3 s opening shot played at three times its speed holds the start for 1 s.
+		Assert.InRange(Begin(), 1f, 1.5f);
 		Run.Send("1P_Key:Enter");
 		Run.Seconds(2);
 		Assert.Equal(EnumGameStep.StartConform, MainProcess.GameStep);
