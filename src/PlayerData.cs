@@ -1449,9 +1449,8 @@ public bool CheckOutBound() {
 			}
 			
 			
-			// OutBoundCount was already raised on the fall, so this only applies if the count was
-			// 0 when recovery is checked.
-			if (OutBoundCount == 0) {
+			// OutBoundCount was already raised on the fall: doubled on the first fall.
+			if (OutBoundCount == 1) {
 				addSP *= 2;
 			}
 			

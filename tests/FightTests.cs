@@ -134,12 +134,19 @@ public class FightTests
 		Fight.ToFighting();
 		Run.Until(() => Fight.P1.IsOutBound, 300, "the player pushed out");
 		Run.Frames(2);
-		Run.Send("1P_Shake:3");
+		// The first fall doubles each shake: 4 counts 8 of the 6 needed.
 		Run.Send("1P_Shake:3");
 		Assert.Equal(7, Fight.P1.NowActionType);
 		Run.Seconds(4);
 		Assert.False(Fight.P1.IsOutBound);
 		Assert.Equal(EnumGameStep.Fighting, MainProcess.GameStep);
+		Run.Until(() => Fight.P1.IsOutBound, 300, "the second fall");
+		Run.Frames(2);
+		Run.Send("1P_Shake:3");
+		Assert.Equal(5, Fight.P1.NowActionType);
+		Run.Send("1P_Shake:3");
+		Run.Send("1P_Shake:3");
+		Assert.Equal(7, Fight.P1.NowActionType);
 	}
 
 	[Fact]
