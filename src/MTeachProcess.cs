@@ -164,9 +164,11 @@ public class MTeachProcess : MonoBehaviour {
 			}
 			break;
 		case 4:
-			if(aAniGO!=null)
+			// Destroy is deferred: the field is cleared so that step 4 loads its own figure.
+			if(mAniGO!=null)
 			{
-				GameObject.Destroy(aAniGO);
+				GameObject.Destroy(mAniGO);
+				mAniGO=null;
 			}
 			mTitleAy[1].SetActiveRecursively(true);
 			mWordAy[3].SetActiveRecursively(true);
@@ -181,8 +183,6 @@ public class MTeachProcess : MonoBehaviour {
 			
 			if(mAniGO==null)
 			{
-				// Loads "step4" only when no animation object is held, so an object left from
-				// steps 1 to 3 is kept.
 				mAniGO=MakeGO("whriteMan/step4");
 			}
 			if(mAniGO!=null)

@@ -67,6 +67,8 @@ public class TrainingTests
 		Run.Until(() => Run.Log.Contains("ShowStep----4"), 5, "step two's guide");
 		Run.Frames(1);
 		Assert.Equal(3, Count("ArrowWhite"));
+		Assert.True(Run.Find("step4(Clone)").animation.IsPlaying("action"));
+		Assert.Null(Run.Find("step1-2-3(Clone)"));
 		Block(3);
 		Assert.Equal(3, P1.DefenseSucceedCount);
 		Assert.True(Run.Played("4:sound/Block"));

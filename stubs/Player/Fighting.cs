@@ -13,8 +13,7 @@ public static partial class SetUp
 		foreach (string arena in ArenaNames) Engine.AddPrefab("SencesPrefab/Sence" + arena, Arena);
 		foreach (string particle in new string[] { "MoveParticle", "AttactedParticle", "GroundParticle", "WaterParticle" })
 			Engine.AddPrefab("ParticlePrefab/" + particle, Particle);
-		// MTeachProcess.ShowStep(4) keeps the figure of steps 1 to 3 when it holds one, so that figure plays "action" too.
-		Engine.AddPrefab("whriteMan/step1-2-3", go => Anim(go, "shejian", 2f, "miaozhun", 2f, "action", 2f));
+		Engine.AddPrefab("whriteMan/step1-2-3", go => Anim(go, "shejian", 2f, "miaozhun", 2f));
 		Engine.AddPrefab("whriteMan/step4", go => Anim(go, "action", 2f));
 		Engine.AddPrefab("whriteMan/step5", go => Anim(go, "shejian", 2f));
 		Engine.AddPrefab("whriteMan/shake", go => Anim(go, "Take 001", 1f));
