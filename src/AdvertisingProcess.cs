@@ -104,7 +104,7 @@ public class AdvertisingProcess : MonoBehaviour
 	
 	void OnLevelWasLoaded(int level) 
 	{
-		NextRefreshTime = Time.timeSinceLevelLoad + 2.0f;
+		NextRefreshTime = Time.time + 2.0f;
 		IsSearch = false;
 	}
 	

@@ -1,5 +1,6 @@
 using System.Collections.Generic;
 using System.Linq;
+using System.Reflection;
 using UnityEngine;
 using Xunit;
 
@@ -281,6 +282,9 @@ public class FightTests
 		Fight.Begin();
 		Assert.True(Run.Played("0:Music/china"));
 		Assert.Equal(11 / 255f, RenderSettings.fogColor.r);
+		// The billboards are searched and rotated only 2 s after the level load.
+		FieldInfo searched = typeof(AdvertisingProcess).GetField("IsSearch", BindingFlags.Instance | BindingFlags.NonPublic);
+		Assert.True(Time.timeSinceLevelLoad < 2 && !(bool)searched.GetValue(Run.Find("GlobalSetting").GetComponent<AdvertisingProcess>()));
 		Renderer banner = Run.Find("Advertising").GetComponentsInChildren<Renderer>()[0];
 		HashSet<string> shown = new HashSet<string>();
 		for (int i = 0; i < 90; i++) { shown.Add(banner.material.mainTexture.name); Run.Frames(1); }
