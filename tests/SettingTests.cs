@@ -94,6 +94,7 @@ public class SettingTests
 		Assert.Equal("MainMenu", Application.loadedLevelName);
 		Application.Quit();
 		Run.Start(keepSaved: true);
+		Assert.Equal((800, 480), (Screen.width, Screen.height));
 		Assert.Equal(0.6f, SoundProcess.MusicLevel, 4);
 		Assert.Equal(0.4f, SoundProcess.SoundLevel, 4);
 		Assert.Equal(0, GlobalSetting.ResolutionLevel);

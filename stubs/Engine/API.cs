@@ -67,8 +67,9 @@ namespace UnityEngine
 		public static int width, height;
 		public static bool showCursor = true;
 		public static Resolution currentResolution { get { return new Resolution { width = 1920, height = 1080 }; } }
-		internal static void Reset() { width = 1280; height = 720; showCursor = true; }
-		public static void SetResolution(int w, int h, bool fullscreen) { width = w; height = h; }
+		/// <summary>Opens at the size SetResolution last set, kept with the saved settings (1280x720 at first).</summary>
+		internal static void Reset() { width = PlayerPrefs.GetInt("Screenmanager Resolution Width", 1280); height = PlayerPrefs.GetInt("Screenmanager Resolution Height", 720); showCursor = true; }
+		public static void SetResolution(int w, int h, bool fullscreen) { width = w; height = h; PlayerPrefs.SetInt("Screenmanager Resolution Width", w); PlayerPrefs.SetInt("Screenmanager Resolution Height", h); }
 	}
 
 	public static class Application

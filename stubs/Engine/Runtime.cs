@@ -63,8 +63,8 @@ namespace UnityEngine
 			HasQuit = false; pendingLevel = null; building = makingAsset = false;
 			Time.Reset();
 			Input.Reset();
-			Screen.Reset();
 			PlayerPrefs.Reset();
+			Screen.Reset();
 			Application.loadedLevelName = string.Empty;
 			Load(level);
 		}
