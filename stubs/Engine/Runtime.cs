@@ -338,9 +338,9 @@ namespace UnityEngine
 				if (g == null || !Live(g) || g.texture == null) continue;
 				// Centred on the object's viewport position, the scale's share of the screen plus the inset; y counted from the top.
 				Vector3 p = go.transform.position, s = go.transform.lossyScale;
-				Rect r = new Rect(p.x * Screen.width - s.x * Screen.width / 2 + g.pixelInset.x, 0, s.x * Screen.width + g.pixelInset.width, s.y * Screen.height + g.pixelInset.height);
-				r.y = Screen.height - (p.y * Screen.height - s.y * Screen.height / 2 + g.pixelInset.y) - r.height;
-				Drawing.Add(new Drawn { Name = g.texture.name, Rect = r });
+				float w = s.x * Screen.width + g.pixelInset.width, h = s.y * Screen.height + g.pixelInset.height;
+				float left = p.x * Screen.width - s.x * Screen.width / 2 + g.pixelInset.x, bottom = p.y * Screen.height - s.y * Screen.height / 2 + g.pixelInset.y;
+				Drawing.Add(new Drawn { Name = g.texture.name, Rect = new Rect(left, Screen.height - bottom - h, w, h) });
 			}
 			foreach (var inv in invokes.ToArray())
 			{
