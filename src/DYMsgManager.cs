@@ -131,11 +131,12 @@ public class DYMsgManager : MonoBehaviour
             {
 				Debug.Log("Mira:  IsNullOrEmpty == true");
 				mWaitSwitchResultTime += Time.deltaTime;
-                // Gives up after about 2 seconds with no reply. This clears IsSwitchGame so
-                // another X press can send a new request.
+                // Gives up after about 2 seconds with no reply. This clears IsSwitchGame and
+                // WaitSwitchGame so keys are read again and another X press can send a new request.
                 if(mWaitSwitchResultTime > 2)
                 {
                     IsSwitchGame = false;
+                    WaitSwitchGame = false;
                     mWaitSwitchResultTime = 0;
                 }
 				return;
@@ -181,6 +182,7 @@ public class DYMsgManager : MonoBehaviour
 
 			default:
 				 mShowText = Result.ToString();
+				IsDisplayMessage = true;
 			break;
 			}
 			     
