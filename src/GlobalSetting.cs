@@ -655,7 +655,7 @@ public class GlobalSetting : MonoBehaviour
 		foreach(Renderer aObj in pRender) {
 			Color nowClor = aObj.material.color;
 			if (IsEnabled) {
-				nowClor.a = 1.0f;
+				nowClor = Color.white;
 			}
 			else {
 				// Color multiplication scales alpha too, giving 0.4 here, which
