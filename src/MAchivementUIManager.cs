@@ -219,7 +219,9 @@ public class MAchivementUIManager : MonoBehaviour {
         // Pop-ups always render as obtained, whatever the stored mFinish.
         ShowList(l,mDebugData[iIndex].mText1,mDebugData[iIndex].mText2,mDebugData[iIndex].mCupType,true);
         iTween.ScaleTo(mInfoUI, iTween.Hash("x", 1f, "y", 1f, "easeType", "easeOutElastic", "loopType", "none", "time", 1.5f));
-        // 3 s on screen in total, half of it taken by the scale-in.
+        // 3 s on screen in total, half of it taken by the scale-in; a close still pending from an
+        // earlier pop-up is dropped.
+        CancelInvoke("CleanOneInfoJob");
         Invoke("CleanOneInfoJob", 3f);
       }
       // 開啟成就牆
@@ -424,7 +426,7 @@ public class MAchivementUIManager : MonoBehaviour {
               iList.mCup2.SetActiveRecursively(false);
               iList.mCup3.SetActiveRecursively(true);
               iList.mDisableGo.SetActiveRecursively(true);
-              iList.mBG.active=false;
+              iList.mBG.active=true;
               iList.mBG.transform.FindChild("Text1a").GetComponent<M3DTEXT>().SetTextColor(0x5D5D5D);
               iList.mBG.transform.FindChild("Text1b").GetComponent<M3DTEXT>().SetTextColor(0x434343);
           }

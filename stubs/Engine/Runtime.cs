@@ -291,6 +291,11 @@ namespace UnityEngine
 			invokes.Add(new KeyValuePair<float, KeyValuePair<MonoBehaviour, string>>(Time.time + delay, new KeyValuePair<MonoBehaviour, string>(owner, method)));
 		}
 
+		internal static void CancelInvoke(MonoBehaviour owner, string method)
+		{
+			invokes.RemoveAll(inv => inv.Value.Key == owner && inv.Value.Value == method);
+		}
+
 		static bool Live(Component c)
 		{
 			return !c.destroyed && c.owner.activeInHierarchy && (!(c is Behaviour) || ((Behaviour)c).enabled);
