@@ -72,6 +72,13 @@ public class MTeachProcess : MonoBehaviour {
 		// request always runs.
 		if(mStep==iStep)
 			return;
+		// Leaving step 4: its figure lacks the states of steps 1 to 3, so it is destroyed and
+		// they load their own.
+		if(mStep==4&&mAniGO!=null)
+		{
+			GameObject.Destroy(mAniGO);
+			mAniGO=null;
+		}
 		mTEACHlight.enabled=true;
 		  mStep=iStep;
 		m2DTeachCamera.enabled=true;
@@ -193,11 +200,11 @@ public class MTeachProcess : MonoBehaviour {
 		  
 			break;
 		default:
-			// Destroy is deferred, and the field is not cleared. It compares equal to null only
-			// after the object is really destroyed.
+			// Destroy is deferred, so the field is cleared at once.
 			if(mAniGO!=null)
 			{
 				GameObject.Destroy(mAniGO);
+				mAniGO=null;
 			}
 			if(aAniGO!=null)
 			{
@@ -294,9 +301,10 @@ public class MTeachProcess : MonoBehaviour {
 			{
 				mLimitPlayAni=false;
 				mAniGO.animation.Stop();
-				// mAniGO is not set to null, so the null checks elsewhere depend on Unity treating
-				// a destroyed object as null.
+				// Destroy is deferred, so the field is cleared at once: a ShowStep in the same frame
+				// loads a new figure instead of reusing this one.
 				GameObject.Destroy(mAniGO.gameObject);
+				mAniGO=null;
 			}
 		}
 		else if(iType==2)
