@@ -110,7 +110,7 @@ public class AdvertisingProcess : MonoBehaviour
 	
 	/// <summary>
 	/// The first line of the index holds the version number. Only a newer version clears RootPath
-	/// and downloads the listed files, and the new version is stored after all of them are written.
+	/// and downloads the listed files, and the new version is stored only when all of them are written.
 	/// Textures are reloaded from RootPath either way.
 	/// </summary>
 	IEnumerator ReadIndexFile()
@@ -156,6 +156,13 @@ public class AdvertisingProcess : MonoBehaviour
 						Debug.Log ("Download "+sUrl);
 						www = new WWW(sUrl);
 						yield return www;
+						// A failed file is not saved, and the old version stays so the next start
+						// downloads again.
+						if (www.error != null) 
+						{
+							lNewVersion = lOldVersion;
+							continue;
+						}
 						byte[] bytes=www.bytes;
 						File.WriteAllBytes(sSaveFile,bytes);
 					}

@@ -891,12 +891,12 @@ public class ChooseProcess : MonoBehaviour
 			Player1Objects[i].transform.localPosition = new Vector3(0,0,0);
 			// The negative x scale mirrors the previews.
 			Player1Objects[i].transform.localScale = new Vector3(-0.82f,2,0.77f);
-			Player1Objects[i].transform.localRotation=new Quaternion(0,0,0,0);
+			Player1Objects[i].transform.localRotation=new Quaternion(0,0,0,1);
 			
 			Player2Objects[i].transform.parent = frame2.transform;
 			Player2Objects[i].transform.localPosition = new Vector3(0,0,0);
 			Player2Objects[i].transform.localScale = new Vector3(-0.82f,2,0.77f);
-			Player2Objects[i].transform.localRotation=new Quaternion(0,0,0,0);
+			Player2Objects[i].transform.localRotation=new Quaternion(0,0,0,1);
 		}
 	}
 	/// <summary>

@@ -35,7 +35,7 @@ public class Loading : MonoBehaviour{
 		guiTexture.enabled = true;
 		
 		Color c = guiTexture.color;
-		c.a = 128;
+		c.a = 0.5f;
 		guiTexture.color = c;
 		
 		CloseTime = Time.time + 4.0f;

@@ -205,8 +205,8 @@ public class SoundProcess : MonoBehaviour {
         }
 	}
 	public static void SoundPlay(int SID,string SoundName,float Vol){
-		SetSoundVolume(SID,Vol);
 		SoundPlay(SID,SoundName);
+		SetSoundVolume(SID,Vol);
 	}	
 	/// <summary>
 	/// Volume is fVol times the music or sound level, clamped to 0..1. For example, 1 × MusicLevel
