@@ -147,11 +147,10 @@ public class MainProcess : MonoBehaviour
         int P2_ID = MainProcess.Game2P; // 電腦
 
         NowGamePlace = MainProcess.GamePlace;
-        // An id of 0 means random: Random.value*5+1 truncated gives 1..5, or 6 in the rare case
-        // Random.value returns exactly 1.
-        if (P1_ID == 0) P1_ID = (int)(UnityEngine.Random.value * 5 + 1);
-        if (P2_ID == 0) P2_ID = (int)(UnityEngine.Random.value * 5 + 1);
-        if (NowGamePlace == 0) NowGamePlace = (int)(UnityEngine.Random.value * 5 + 1);
+        // An id of 0 means random: 1..5.
+        if (P1_ID == 0) P1_ID = UnityEngine.Random.Range(1, 6);
+        if (P2_ID == 0) P2_ID = UnityEngine.Random.Range(1, 6);
+        if (NowGamePlace == 0) NowGamePlace = UnityEngine.Random.Range(1, 6);
 
         // Demo and Training override the chosen fighters and arena with fixed values.
         if (GameFifo.IsDemo)
@@ -230,6 +229,7 @@ public class MainProcess : MonoBehaviour
             PictureNames["Rapid Combo_L"] = "Photos/UI/Rapid Combo_L";
             PictureNames["Prompted rapid Combo"] = "Photos/UI/Prompted rapid Combo";
             PictureNames["Pause"] = "Photos/UI/Pause";
+            PictureNames["Pause_L"] = "Photos/UI/Pause_L";
             PictureNames["Continue"] = "Photos/UI/BtnNextL";
             PictureNames["ContinueL"] = "Photos/UI/BtnNextL";
             PictureNames["CenterPic"] = "Photos/UI/CenterLine";
@@ -591,6 +591,8 @@ public class MainProcess : MonoBehaviour
                 Step = (Time.time - WindChangePicTime) * 1.5f;
                 if (Step < 3)
                     Step = Step % 1;
+                else
+                    Step -= 2;
                 DrawMovePicture(CenterL + (BaseSize * 14), t1 + (BaseSize * 4), BaseSize * 18, BaseSize * 18, CenterL + (BaseSize * 10), t1 + (BaseSize * 1.5f), BaseSize * 6, BaseSize * 6, Step, GetPicture("WindDir" + p1.WindDirection));
             }
             if (GameMode == (int)EnumGameMode.EnumGameMode_2P)
@@ -603,6 +605,8 @@ public class MainProcess : MonoBehaviour
                     Step = (Time.time - WindChangePicTime) * 1.5f;
                     if (Step < 3)
                         Step = Step % 1;
+                    else
+                        Step -= 2;
                     DrawMovePicture(CenterL + (BaseSize * 14), t1 + (BaseSize * 4), BaseSize * 18, BaseSize * 18, CenterL + (BaseSize * 10), t1 + (BaseSize * 1.5f), BaseSize * 6, BaseSize * 6, Step, GetPicture("WindDir" + p2.WindDirection));
                 }
             }
@@ -1228,8 +1232,8 @@ public class MainProcess : MonoBehaviour
                 GameStep = EnumGameStep.ShowDiamond;
             else
                 GameStep = EnumGameStep.ShowResule;
-            // This overrides the ShowDiamond/ShowResule choice just above, so the next step is
-            // always ShowAchievment, which then goes straight to ShowResule.
+            // ShowAchievment comes first and then takes the same choice of ShowDiamond or
+            // ShowResule.
             GameStep = EnumGameStep.ShowAchievment;
             p1.StopGame();
             p2.StopGame();
@@ -1326,7 +1330,10 @@ public class MainProcess : MonoBehaviour
                 AchievementManager.AddVarCount("shot down", 1); //	打倒對手	打敗對手一次	-
             }
             AchievementManager.AddVarCount("finishgame", 1);    //	參與一局比賽	完成一場比賽	
-            GameStep = EnumGameStep.ShowResule;
+            if (IsDiamondMode)
+                GameStep = EnumGameStep.ShowDiamond;
+            else
+                GameStep = EnumGameStep.ShowResule;
 
             if (GameFifo.UserInfo.Name != string.Empty) MAchivementUIManager.GetSingleAchievement();
 
@@ -1386,8 +1393,8 @@ public class MainProcess : MonoBehaviour
         }
         string Data = GameFifo.GetMsg();
         if (Data == string.Empty) return;
-        // While an achievement pop-up is shown, navigation keys close it first. Menu also jumps to
-        // the result step. The same key is then still handled by the menu below.
+        // While an achievement pop-up is shown, navigation keys close it first. After game over,
+        // Menu also jumps to the result step. The same key is then still handled by the menu below.
         if (MAchivementUIManager.Instance().mInfoUI != null)
         {
             if (Data.IndexOf("Key:Enter") >= 0)
@@ -1397,7 +1404,7 @@ public class MainProcess : MonoBehaviour
             else if (Data.IndexOf("Key:Menu") >= 0)
             {
                 MAchivementUIManager.Instance().CleanInfoJob();
-                GameStep = EnumGameStep.ShowResule;
+                if (GameStep > EnumGameStep.GameOver && GameStep < EnumGameStep.End) GameStep = EnumGameStep.ShowResule;
             }
             else if (Data.IndexOf("Key:X") >= 0)
             {
@@ -2492,10 +2499,9 @@ public class MainProcess : MonoBehaviour
             WindChangePicTime = Time.time;
             int OldWindDirection = WindDirection;
             // Keeps redrawing until the direction differs from the previous one, so every change
-            // is visible. Random.value can return 1.0, which would give 9 and fall through to the
-            // else branch below.
+            // is visible.
             while (WindDirection == OldWindDirection)
-                WindDirection = (int)(UnityEngine.Random.value * 8 + 1);
+                WindDirection = UnityEngine.Random.Range(1, 9);
             // Wind speed is drawn from the whole range SenceWindMinLevel..SenceWindMaxLevel
             // inclusive; the +1 makes the top level reachable after the int truncation. Example:
             // min 1, max 4 gives 1 + [0,4) truncated, so 1, 2, 3 or 4.
@@ -2610,13 +2616,13 @@ public class MainProcess : MonoBehaviour
         else if (DBStyle == 2)
         {
             // Style 2 fills from the right for P2: the left edge moves to 7% + (1−per)·86% of the
-            // width.
+            // width and the bar ends at the right edge.
             CurrentPer = BaseLengthPer + ((1 - CurrentPer) * PrimBarLengthPer);
             R.x = R.x + (R.width * CurrentPer);
-            R.width = R.width;
+            R.width = R.width * (1 - CurrentPer);
             if (R.width > 1)
             {
-                Graphics.DrawTexture(R, FG, new Rect(CurrentPer, 0, 1, 1), 0, 0, 0, 0);
+                Graphics.DrawTexture(R, FG, new Rect(CurrentPer, 0, 1 - CurrentPer, 1), 0, 0, 0, 0);
             }
         }
     }

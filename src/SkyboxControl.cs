@@ -37,8 +37,8 @@ public class SkyboxControl :MonoBehaviour{
             RenderSettings.fogColor = Color256(11,43,110,255);
             RenderSettings.fogMode = FogMode.Linear;
             RenderSettings.fogDensity = 0.01f;
-            RenderSettings.fogStartDistance = 40;
-            RenderSettings.fogEndDistance = 20;
+            RenderSettings.fogStartDistance = 20;
+            RenderSettings.fogEndDistance = 40;
             RenderSettings.ambientLight = Color256(137,195,165,255);
 		}else if(nIndex == 3){
             RenderSettings.fogColor = Color256(2,9,44,255);

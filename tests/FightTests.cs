@@ -69,6 +69,10 @@ public class FightTests
 		Assert.True(Run.Drawn("WindDir" + Fight.P1.WindDirection));
 		Assert.True(Run.Drawn("text-1") && Run.Drawn("text-3") && Run.Drawn("text-0"));
 		Assert.Contains("phone 1: scene Start", GameFifo.Sent);
+		// Player two's stamina bar fills from the right and ends where its frame ends.
+		Rect frame = Engine.Drawing.Last(d => d.Name.EndsWith("/PowerBG")).Rect;
+		Rect bar = Engine.Drawing.Last(d => d.Name.EndsWith("/Power")).Rect;
+		Assert.Equal(frame.x + frame.width, bar.x + bar.width, 2);
 	}
 
 	[Fact]
@@ -282,6 +286,7 @@ public class FightTests
 		Fight.Begin();
 		Assert.True(Run.Played("0:Music/china"));
 		Assert.Equal(11 / 255f, RenderSettings.fogColor.r);
+		Assert.True(RenderSettings.fogStartDistance < RenderSettings.fogEndDistance);
 		// The billboards are searched and rotated only 2 s after the level load.
 		FieldInfo searched = typeof(AdvertisingProcess).GetField("IsSearch", BindingFlags.Instance | BindingFlags.NonPublic);
 		Assert.True(Time.timeSinceLevelLoad < 2 && !(bool)searched.GetValue(Run.Find("GlobalSetting").GetComponent<AdvertisingProcess>()));
