@@ -38,17 +38,16 @@ public class ArrowData : MonoBehaviour {
 		CamStopTime = Time.time + (ds/10*0.8f);
 
 		// 表示是 Demo 模式，不用拉遠目標位置
-		if(!(MyParent)) {
-			return;
+		// Without an owner only this push is skipped; the flight below still starts.
+		if(MyParent) {
+			PlayerData pData = MyParent.GetComponent<PlayerData>();
+			pData.StopEmptyCamTime = CamStopTime + 3;
+
+			// Pushes the aim point 50 units past the target along the shot line, so the arrow flies
+			// through and on instead of stopping at the target.
+			TargetPosition = TargetPosition + (TargetPosition-StartPosition)*50/ds;
+			ds = Vector3.Distance(StartPosition, TargetPosition);
 		}
-
-		PlayerData pData = MyParent.GetComponent<PlayerData>();
-		pData.StopEmptyCamTime = CamStopTime + 3;
-
-		// Pushes the aim point 50 units past the target along the shot line, so the arrow flies
-		// through and on instead of stopping at the target.
-		TargetPosition = TargetPosition + (TargetPosition-StartPosition)*50/ds;
-		ds = Vector3.Distance(StartPosition, TargetPosition);
 
 		// Flight time follows the extended distance at 0.08 seconds per unit, so 60 units gives
 		// 4.8 seconds; Update spends ThrowTime in FlySpeed units per second.
@@ -80,7 +79,7 @@ public class ArrowData : MonoBehaviour {
 
 		// 地面
 		if(other.gameObject.name=="GameBound") {
-			Debug.LogWarning(MyParent.name + " OnCollisionEnter GameBound");
+			Debug.LogWarning((MyParent ? MyParent.name : name) + " OnCollisionEnter GameBound");
 			SetParticle(0);
 		}
 		
@@ -192,6 +191,7 @@ public class ArrowData : MonoBehaviour {
 				// Stops stepping this frame on reaching an opponent so the trigger can register
 				// the hit at that point.
 				if(pEvent != null 
+					&& pEvent.MyParent != null
 					&& MyParent.name != pEvent.MyParent.name) {
 					transform.position = pos;
 					break;

@@ -64,6 +64,11 @@ public class ParticleWait : MonoBehaviour
 		if (StopTime > 0f && Time.time > StopEmitTime)
 		{
 			particleEmitter.emit = false;
+
+			if (OtherParticle)
+			{
+				OtherParticle.particleEmitter.emit = false;
+			}
 			StopTime = 0f;
 		}
 

@@ -772,6 +772,7 @@ public class PlayerData : MonoBehaviour{
 					}
 					
 					StartTime = -1; // invalid StartTime Object
+				NowKey = string.Empty;
 					
 				}
 				
@@ -1283,7 +1284,7 @@ public void RunAI() {
 		}
 		
 		if ( AIActionQueue.Count == 0 && NowStatusType != 8 ) {
-			int actionRandom = (int)( Random.value * AIActionCombos.Count); // 亂數
+			int actionRandom = Random.Range(0, AIActionCombos.Count); // 亂數
 			string action_test = (string) AIActionCombos[actionRandom];
 			
 			string[] action_test2 = action_test.Split(',');
