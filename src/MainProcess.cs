@@ -2503,9 +2503,9 @@ public class MainProcess : MonoBehaviour
             while (WindDirection == OldWindDirection)
                 WindDirection = UnityEngine.Random.Range(1, 9);
             // Wind speed is drawn from the whole range SenceWindMinLevel..SenceWindMaxLevel
-            // inclusive; the +1 makes the top level reachable after the int truncation. Example:
-            // min 1, max 4 gives 1 + [0,4) truncated, so 1, 2, 3 or 4.
-            WindSpeed = (int)(Sence.SenceWindMinLevel + UnityEngine.Random.value * (Sence.SenceWindMaxLevel - Sence.SenceWindMinLevel + 1));
+            // inclusive; the +1 makes the top level reachable, as Range leaves out its upper
+            // bound. Example: min 1, max 4 gives 1, 2, 3 or 4.
+            WindSpeed = UnityEngine.Random.Range(Sence.SenceWindMinLevel, Sence.SenceWindMaxLevel + 1);
             // The next change comes 30 s later plus a random extra of up to 10 s per
             // WindChangeLevel. Example: 1P on GameLevel 2 gives level 1, so the gap is 30–40 s; 2P
             // uses level 2, so 30–50 s.
