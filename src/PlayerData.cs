@@ -772,7 +772,7 @@ public class PlayerData : MonoBehaviour{
 					}
 					
 					StartTime = -1; // invalid StartTime Object
-				NowKey = string.Empty;
+					NowKey = string.Empty;
 					
 				}
 				
