@@ -2,7 +2,7 @@ using System.Linq;
 using UnityEngine;
 using Xunit;
 
-/// <summary>The fighter, difficulty and arena choice (issue 4).</summary>
+/// <summary>The fighter, difficulty and arena choice.</summary>
 public class ChooseTests
 {
 	/// <summary>From the main menu's highlighted first button into the ChooseMenu fighter step.</summary>

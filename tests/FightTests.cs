@@ -44,7 +44,7 @@ public static class Fight
 	}
 }
 
-/// <summary>The 1P fight against the computer (issue 6).</summary>
+/// <summary>The 1P fight against the computer.</summary>
 public class FightTests
 {
 	[Fact]

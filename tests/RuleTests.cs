@@ -2,7 +2,7 @@ using System.Collections;
 using UnityEngine;
 using Xunit;
 
-/// <summary>The rules that the build issue makes reachable: action table, sound queue, achievements.</summary>
+/// <summary>Game rules: the action table, the sound queue, achievements.</summary>
 public class RuleTests
 {
 	[Fact]

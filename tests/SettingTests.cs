@@ -2,7 +2,7 @@ using System.Linq;
 using UnityEngine;
 using Xunit;
 
-/// <summary>The settings menu: its rows, its values, and Confirm, Default and Back (issue 5).</summary>
+/// <summary>The settings menu: its rows, its values, and Confirm, Default and Back.</summary>
 public class SettingTests
 {
 	static void Keys(string keys)

@@ -2,7 +2,7 @@ using System.Linq;
 using UnityEngine;
 using Xunit;
 
-/// <summary>The start, the pairing screen, the main menu and the language (issue 3).</summary>
+/// <summary>The start, the pairing screen, the main menu and the language.</summary>
 public class StartTests
 {
 	[Fact]

@@ -2,7 +2,7 @@ using System.Linq;
 using UnityEngine;
 using Xunit;
 
-/// <summary>Training mode from the main menu: set-up, the two practice steps and the end (issue 8).</summary>
+/// <summary>Training mode from the main menu: set-up, the two practice steps and the end.</summary>
 public class TrainingTests
 {
 	static PlayerData P1 { get { return Fight.P1; } }

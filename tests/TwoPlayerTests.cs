@@ -3,7 +3,7 @@ using System.Reflection;
 using UnityEngine;
 using Xunit;
 
-/// <summary>Double battle: pairing two phones, then one fight played with both (issue 7).</summary>
+/// <summary>Double battle: pairing two phones, then one fight played with both.</summary>
 public class TwoPlayerTests
 {
 	/// <summary>The full version's main menu, Double battle: the ChooseMenu under the double pairing screen.</summary>
