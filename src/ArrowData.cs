@@ -216,7 +216,7 @@ public class ArrowData : MonoBehaviour {
 			Destroy(gameObject, 2);
 			
 			// 沒有撃中標記
-			if(MainProcess.GameMode!=3)
+			if(MainProcess.GameMode!=(int)EnumGameMode.EnumGameMode_Training)
 				AchievementManager.AddVarCount("hit miss", 1);
 		}
 		else if(nType==1) {

@@ -86,7 +86,7 @@ public class ChooseProcess : MonoBehaviour
 		GlobalSetting.Init();
 		GameFifo.SetFifoScene(1, 1);
 		GameFifo.SetFifoScene(2, 1);
-			if (MainProcess.GameMode == 2) {
+			if (MainProcess.GameMode == (int)EnumGameMode.EnumGameMode_2P) {
 						GameFifo.SendMsg (2, "Scene:Menu");
 				}
 		UICamera = GameObject.Find ("UICamera");
@@ -135,7 +135,7 @@ public class ChooseProcess : MonoBehaviour
 		if (ChooseStep == enumChooseType.Player1)
 		{
 			SetAnimationMode(Pic1P, WrapMode.Loop);
-			if (MainProcess.GameMode == 2)
+			if (MainProcess.GameMode == (int)EnumGameMode.EnumGameMode_2P)
 			{
 				SetAnimationMode(Pic2P, WrapMode.Loop);
 			}
@@ -156,7 +156,7 @@ public class ChooseProcess : MonoBehaviour
 		else if (ChooseStep == enumChooseType.BackPlayer1)
 		{
 			SetAnimationMode(Pic1P, WrapMode.Loop);
-			if (MainProcess.GameMode == 2)
+			if (MainProcess.GameMode == (int)EnumGameMode.EnumGameMode_2P)
 			{
 				SetAnimationMode(Pic2P, WrapMode.Loop);
 			}
@@ -305,7 +305,7 @@ public class ChooseProcess : MonoBehaviour
 		if (ChooseStep == enumChooseType.Player1) {
 						// In two-player mode Enter is handled in Update and leaves here early, so
 						// the confirm sound is not played.
-						if (MainProcess.GameMode != 2) {
+						if (MainProcess.GameMode != (int)EnumGameMode.EnumGameMode_2P) {
 								if (NowPlayer1 != null) {
 										SoundProcess.SoundPlay (1, NowPlayer1.Name + "-Show");
 								}
@@ -418,7 +418,7 @@ public class ChooseProcess : MonoBehaviour
 				pos.x = PlayerFrames[i].transform.position.x;
 				pos.y = PlayerFrames[i].transform.position.y;
 				Pic2P.transform.position = pos;
-				if(MainProcess.GameMode==2)
+				if(MainProcess.GameMode==(int)EnumGameMode.EnumGameMode_2P)
 				{
 					MoveToObject2P(PlayerFrames[i]);
 				}
@@ -506,7 +506,7 @@ public class ChooseProcess : MonoBehaviour
 		string msg = GameFifo.GetMsg();
 		// In two-player mode each player confirms on their own in the Player1 step. Once both have
 		// confirmed, the game goes straight to map selection and skips the difficulty step.
-		if (MainProcess.GameMode == 2) {
+		if (MainProcess.GameMode == (int)EnumGameMode.EnumGameMode_2P) {
 				if (msg.IndexOf ("1P_Key:Enter", 0) >= 0) {
 						if (ChooseStep == enumChooseType.Player1) {
 								if (IsConform1 == false) {

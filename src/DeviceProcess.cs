@@ -45,9 +45,9 @@ public class DeviceProcess : MonoBehaviour {
         IsCheckDevice = true;
 		IsUserConform = false;
 		MainProcess.IsTouchMode = false;
-		if (MainProcess.GameMode == 1) SetProcessType(EnumDeviceProcessType.Single);
-		else if (MainProcess.GameMode == 2) SetProcessType(EnumDeviceProcessType.Double);
-		else if (MainProcess.GameMode == 3) SetProcessType(EnumDeviceProcessType.NoTouch);
+		if (MainProcess.GameMode == (int)EnumGameMode.EnumGameMode_1P) SetProcessType(EnumDeviceProcessType.Single);
+		else if (MainProcess.GameMode == (int)EnumGameMode.EnumGameMode_2P) SetProcessType(EnumDeviceProcessType.Double);
+		else if (MainProcess.GameMode == (int)EnumGameMode.EnumGameMode_Training) SetProcessType(EnumDeviceProcessType.NoTouch);
 	}
 
 	// Use this for initialization
@@ -161,15 +161,15 @@ public class DeviceProcess : MonoBehaviour {
 		if (ProcessType == EnumDeviceProcessType.None)
 		{
 			IsUserConform = false;
-			if (MainProcess.GameMode == 1)
+			if (MainProcess.GameMode == (int)EnumGameMode.EnumGameMode_1P)
 			{
                 if (MainProcess.IsTouchMode == false && GameFifo.Devices[1].Status != enumDeviceStatus.good) SetProcessType(EnumDeviceProcessType.Single);
 			}
-			else if (MainProcess.GameMode == 2)
+			else if (MainProcess.GameMode == (int)EnumGameMode.EnumGameMode_2P)
 			{
 				if (GameFifo.Devices[1].Status != enumDeviceStatus.good || GameFifo.Devices[2].Status != enumDeviceStatus.good) SetProcessType(EnumDeviceProcessType.Double);
 			}
-			else if (MainProcess.GameMode == 3)
+			else if (MainProcess.GameMode == (int)EnumGameMode.EnumGameMode_Training)
 			{
 				if (GameFifo.Devices[1].Status != enumDeviceStatus.good) SetProcessType(EnumDeviceProcessType.NoTouch);
 			}
@@ -295,7 +295,7 @@ public class DeviceProcess : MonoBehaviour {
 				// The paired devices are marked as play devices only in the Fighting scene; player
 				// 2 is marked only in game mode 2.
 				GameFifo.SendDevMsg(1, "SetAsPlayDev");
-				if (MainProcess.GameMode == 2) GameFifo.SendDevMsg(2, "SetAsPlayDev");
+				if (MainProcess.GameMode == (int)EnumGameMode.EnumGameMode_2P) GameFifo.SendDevMsg(2, "SetAsPlayDev");
 			}
 		}
 		else

@@ -726,7 +726,7 @@ public class GlobalSetting : MonoBehaviour
 			
 			DeviceProcess.ProcessType = EnumDeviceProcessType.None;	
 			
-			MainProcess.GameMode = 1;
+			MainProcess.GameMode = (int)EnumGameMode.EnumGameMode_1P;
 			
 			EscTime = Time.realtimeSinceStartup + 1.0f;
 			
@@ -756,7 +756,7 @@ public class GlobalSetting : MonoBehaviour
 			
 			DeviceProcess.ProcessType = EnumDeviceProcessType.None;	
 			
-			MainProcess.GameMode = 1;
+			MainProcess.GameMode = (int)EnumGameMode.EnumGameMode_1P;
 			
 			EscTime = Time.realtimeSinceStartup + 1.0f;
 			

@@ -270,7 +270,7 @@ public class MTeachProcess : MonoBehaviour {
 		mShakeAniGO1.animation["Take 001"].wrapMode=WrapMode.ClampForever;
 		mShakeAniGO1.animation.Play();
 		
-		if(MainProcess.GameMode==1)
+		if(MainProcess.GameMode==(int)EnumGameMode.EnumGameMode_1P)
 		{
 			AchievementManager.AddVarCount("powerless",1);
 		}

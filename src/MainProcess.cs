@@ -102,14 +102,14 @@ public class MainProcess : MonoBehaviour
     {
         // Copies the device-check setting before any device messages are sent.
         DeviceProcess.IsCheckDevice = GameFifo.IsCheckDevice;
-        if (MainProcess.GameMode == 2)
+        if (MainProcess.GameMode == (int)EnumGameMode.EnumGameMode_2P)
         {
             // The second-player mode is forced off touch control.
             MainProcess.IsTouchMode = false;
         }
         GameFifo.SendMsg("UnsetAllPlayDev");
         GameFifo.SendDevMsg(1, "SetAsPlayDev");
-        if (MainProcess.GameMode == 2)
+        if (MainProcess.GameMode == (int)EnumGameMode.EnumGameMode_2P)
         {
             GameFifo.SendDevMsg(2, "SetAsPlayDev");
         }
@@ -1012,7 +1012,7 @@ public class MainProcess : MonoBehaviour
                 GameWaitTime = 1;
                 NextOneSecTime = Time.time + 1;
                 SetCameraType(0);
-                if (IsSendScore && GameMode == 1)
+                if (IsSendScore && GameMode == (int)EnumGameMode.EnumGameMode_1P)
                 {
                     StartCoroutine(UploadScore.GameStart());
                 }
@@ -1151,7 +1151,7 @@ public class MainProcess : MonoBehaviour
 
             if (RoundResult == (int)EnumGameRoundResult.EnumGameRoundResult_P1)
             {
-                if (GameMode == 1)
+                if (GameMode == (int)EnumGameMode.EnumGameMode_1P)
                     GameResultString = "You Win";
                 else
                     GameResultString = "1P Win";
@@ -1161,7 +1161,7 @@ public class MainProcess : MonoBehaviour
             }
             else if (RoundResult == (int)EnumGameRoundResult.EnumGameRoundResult_P2)
             {
-                if (GameMode == 1)
+                if (GameMode == (int)EnumGameMode.EnumGameMode_1P)
                     GameResultString = "You Lose";
                 else
                     GameResultString = "2P Win";
@@ -1281,7 +1281,7 @@ public class MainProcess : MonoBehaviour
                 p2.setStatusAction("Show");
                 SetCameraType((int)EnumCameraType.CameraType_P2Short1);
             }
-            if (IsSendScore && GameMode == 1)
+            if (IsSendScore && GameMode == (int)EnumGameMode.EnumGameMode_1P)
             {
                 int ResWinPlayer = WinPlayer;
                 // If the count of checked shots differs from the shot counter, the upload sends
@@ -2172,7 +2172,7 @@ public class MainProcess : MonoBehaviour
         GameFifo.SetFifoScene(1, (int)EnumTypeScene.None);
         GameFifo.SetFifoScene(2, (int)EnumTypeScene.None);
         // Character and arena achievements count only in GameMode 1.
-        if (GameMode == 1) {
+        if (GameMode == (int)EnumGameMode.EnumGameMode_1P) {
             if (Game1P == 1) {
                 AchievementManager.AddVarCount("CharacterD", 1);     //	使用角色D進行一場遊戲	完成一場使用角色D的遊戲	
             }

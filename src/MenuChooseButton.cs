@@ -109,7 +109,7 @@ public class MenuChooseButton : MonoBehaviour {
 			MP.GoBack();
 		}
 				
-		if (MainProcess.GameMode == 2 && IsMouseMode == true)
+		if (MainProcess.GameMode == (int)EnumGameMode.EnumGameMode_2P && IsMouseMode == true)
 		{
 			return;
  		}
@@ -171,7 +171,7 @@ public class MenuChooseButton : MonoBehaviour {
 			return;
 		}
 				
-		if (MainProcess.GameMode == 2 && IsMouseMode == true)
+		if (MainProcess.GameMode == (int)EnumGameMode.EnumGameMode_2P && IsMouseMode == true)
 		{
 			return;
 		}
@@ -206,7 +206,7 @@ public class MenuChooseButton : MonoBehaviour {
 			return;
 		}			
 		
-		if (MainProcess.GameMode == 2 && IsMouseMode == true)
+		if (MainProcess.GameMode == (int)EnumGameMode.EnumGameMode_2P && IsMouseMode == true)
 		{
 			return;
 		}

@@ -31,7 +31,7 @@ public class MenuProcess : MonoBehaviour
 
 		MainProcess.IsTouchMode = false;
 
-		MainProcess.GameMode = 1;
+		MainProcess.GameMode = (int)EnumGameMode.EnumGameMode_1P;
 		DeviceProcess.IsCheckDevice = GameFifo.IsCheckDevice;
 		
 		GlobalSetting.Init();

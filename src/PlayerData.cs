@@ -592,7 +592,7 @@ public class PlayerData : MonoBehaviour{
 			PunchHeadCount++;
 			IsPunchHead = true;
 			EnemyData.setAction("Head");
-			if (PlayID == 1 && MainProcess.GameMode  == 1 ) {
+			if (PlayID == 1 && MainProcess.GameMode  == (int)EnumGameMode.EnumGameMode_1P ) {
 				AchievementManager.AddVarCount("hit head", 1);
 			}
 			
@@ -604,13 +604,13 @@ public class PlayerData : MonoBehaviour{
 			
 		} else if (AttackEnemyPart == 6) {
 			EnemyData.setAction("Rightfoot"); // 右腳
-			if (PlayID == 1 && MainProcess.GameMode  == 1 ) {
+			if (PlayID == 1 && MainProcess.GameMode  == (int)EnumGameMode.EnumGameMode_1P ) {
 				AchievementManager.AddVarCount("hit foot", 1);
 			}
 			
 		} else if (AttackEnemyPart == 7) {
 			EnemyData.setAction("Leftfoot"); // 左腳
-			if (PlayID == 1 && MainProcess.GameMode  == 1 ) {
+			if (PlayID == 1 && MainProcess.GameMode  == (int)EnumGameMode.EnumGameMode_1P ) {
 				AchievementManager.AddVarCount("hit foot", 1);
 			}
 			
@@ -620,7 +620,7 @@ public class PlayerData : MonoBehaviour{
 		
 		if (PlayID == 2) {
 			GameFifo.SendMsg(1, "Vibration");
-		} else if (PlayID == 1 && MainProcess.GameMode  == 2 ) {
+		} else if (PlayID == 1 && MainProcess.GameMode  == (int)EnumGameMode.EnumGameMode_2P ) {
 			GameFifo.SendMsg(2, "Vibration");
 		}
 		
@@ -698,7 +698,7 @@ public class PlayerData : MonoBehaviour{
 			}
 			
 			// Stop Time 時禁止開火
-			if (Time.time > FinishStatusTime && MainProcess.GameMode != 3) { // 一定時間內沒有按下任何按鍵，則自動發射
+			if (Time.time > FinishStatusTime && MainProcess.GameMode != (int)EnumGameMode.EnumGameMode_Training) { // 一定時間內沒有按下任何按鍵，則自動發射
 				Fire();
 				setStatusAction(string.Empty);
 			}
@@ -1371,7 +1371,7 @@ public bool CheckOutBound() {
 		OutBoundCount++; // 累計場外次數
 		MaxCtrlKeyCount = 3 + OutBoundCount * 3; // 急救需要的按鍵次數
 		
-		if (MainProcess.GameMode  == 3) {
+		if (MainProcess.GameMode  == (int)EnumGameMode.EnumGameMode_Training) {
 			OutBoundTime = Time.time + 99; // 超過急救等待時間
 			if (MaxCtrlKeyCount > 10) {
 				MaxCtrlKeyCount = 10;
@@ -1425,7 +1425,7 @@ public bool CheckOutBound() {
 	
 	float addSP = 0; // 增加 SP 
 	
-	if (AIMode > 0 || MainProcess.GameMode == 3 ) {
+	if (AIMode > 0 || MainProcess.GameMode == (int)EnumGameMode.EnumGameMode_Training ) {
 		if (Time.time > CanInputTime ) {
 			// 急除中按鍵有效，持續電力
 			addSP = 1;

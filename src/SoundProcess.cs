@@ -113,7 +113,7 @@ public class SoundProcess : MonoBehaviour {
 			MapSongName = "menu";
 		}else if(MapSongName == "Fighting"){
 			// Game mode 3 always uses "roma", whatever the arena.
-			if (MainProcess.GameMode == 3){
+			if (MainProcess.GameMode == (int)EnumGameMode.EnumGameMode_Training){
 				MapSongName = "roma";
 			}else if (MainProcess.NowGamePlace==1){
 				MapSongName = "england";
