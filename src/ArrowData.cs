@@ -99,7 +99,7 @@ public class ArrowData : MonoBehaviour {
 			SetParticle(1);
 			
 			// 拿到鑽石加分
-			SoundProcess.SoundPlay(7, "DiamondBoom");
+			SoundProcess.SoundPlay((int)ESoundFile.Sound, "DiamondBoom");
 			int ran 	= (int)(UnityEngine.Random.value * 10000);
 			MainProcess.DiamondResult += ran+",";
 			MainProcess.DiamondCount ++;

@@ -150,7 +150,7 @@ public class ChooseProcess : MonoBehaviour
 			UILevel.animation[UILevel.animation.clip.name].speed=-1;
 			UILevel.animation.Play();
 			UICamera.transform.position = new Vector3(0, 1001, -10);
-			SoundProcess.SoundPlay(8, "MenuPlayerStart");
+			SoundProcess.SoundPlay((int)ESoundFile.Menu, "MenuPlayerStart");
 
 		}
 		else if (ChooseStep == enumChooseType.BackPlayer1)
@@ -273,7 +273,7 @@ public class ChooseProcess : MonoBehaviour
 	{
 		if (MainProcess.GameLevel != index)
 		{
-			SoundProcess.SoundPlay(7, "MenuPlayerMove");
+			SoundProcess.SoundPlay((int)ESoundFile.Sound, "MenuPlayerMove");
 		}
 		MainProcess.GameLevel = index;
 		NameLevel.renderer.materials[0].mainTexture = LevelTextures[index];
@@ -332,7 +332,7 @@ public class ChooseProcess : MonoBehaviour
 			GlobalSetting.LoadLevel("Fighting");
 		}
 		Debug.Log("GoNext "+ChooseStep);
-		SoundProcess.SoundPlay(7, "MenuPlayerConform");
+		SoundProcess.SoundPlay((int)ESoundFile.Sound, "MenuPlayerConform");
 	}
 	public void GoBack()
 	{
@@ -355,7 +355,7 @@ public class ChooseProcess : MonoBehaviour
 			ShowChooseStep(enumChooseType.Player1);
 		}
 		Debug.Log("GoBack " + ChooseStep);
-		SoundProcess.SoundPlay(7, "MenuBack");
+		SoundProcess.SoundPlay((int)ESoundFile.Sound, "MenuBack");
 	}
 	/// <summary>
 	/// Plays the move sound only when the fighter changes. It moves the 1P marker and highlight to
@@ -366,7 +366,7 @@ public class ChooseProcess : MonoBehaviour
 		GameFifo.AddLog(" ChoosePlayer1.."+index);
 		if (MainProcess.Game1P != index)
 		{
-			SoundProcess.SoundPlay(7, "MenuPlayerMove");
+			SoundProcess.SoundPlay((int)ESoundFile.Sound, "MenuPlayerMove");
 		}
 		MainProcess.Game1P = index;
 		CharacterData info = (CharacterData)GlobalSetting.Characters[index];
@@ -402,7 +402,7 @@ public class ChooseProcess : MonoBehaviour
 		IsChoosePlayer2 = true;
 		if (MainProcess.Game2P != index)
 		{
-			SoundProcess.SoundPlay(7, "MenuPlayerMove");
+			SoundProcess.SoundPlay((int)ESoundFile.Sound, "MenuPlayerMove");
 		}
 		MainProcess.Game2P = index;
 		CharacterData info = (CharacterData)GlobalSetting.Characters[index];
@@ -442,7 +442,7 @@ public class ChooseProcess : MonoBehaviour
 	{
 		if (MainProcess.GamePlace != index)
 		{
-			SoundProcess.SoundPlay(7, "MenuPlayerMove");
+			SoundProcess.SoundPlay((int)ESoundFile.Sound, "MenuPlayerMove");
 		}
 		MainProcess.GamePlace = index;
 		// The place index is also a key into GlobalSetting.Characters, and that entry's SencePic
@@ -513,7 +513,7 @@ public class ChooseProcess : MonoBehaviour
 										if (NowPlayer1 != null) {
 												SoundProcess.SoundPlay (1, NowPlayer1.Name + "-Show");
 										}
-										SoundProcess.SoundPlay (7, "MenuConform");
+										SoundProcess.SoundPlay ((int)ESoundFile.Sound, "MenuConform");
 										if (PlayerIndexs [PlayerIndex1] != 0) {
 												Player1Objects [PlayerIndex1].animation.Play ("Win");
 										}
@@ -542,7 +542,7 @@ public class ChooseProcess : MonoBehaviour
 								if (NowPlayer2 != null) {
 										SoundProcess.SoundPlay (3, NowPlayer2.Name + "-Show");
 								}
-								SoundProcess.SoundPlay (7, "MenuConform");
+								SoundProcess.SoundPlay ((int)ESoundFile.Sound, "MenuConform");
 								if (PlayerIndexs [PlayerIndex2] != 0) {
 										Player2Objects [PlayerIndex2].animation.Play ("Win");
 								}

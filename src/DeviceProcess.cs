@@ -148,12 +148,12 @@ public class DeviceProcess : MonoBehaviour {
 		if (IsCheckDeviceConnect1 && GameFifo.Devices[1].Status == enumDeviceStatus.good)
 		{
 			IsCheckDeviceConnect1 = false;
-			SoundProcess.SoundPlay(7, "DeviceConnect");
+			SoundProcess.SoundPlay((int)ESoundFile.Sound, "DeviceConnect");
 		}
 		if (IsCheckDeviceConnect2 && GameFifo.Devices[2].Status == enumDeviceStatus.good)
 		{
 			IsCheckDeviceConnect2 = false;
-			SoundProcess.SoundPlay(7, "DeviceConnect");
+			SoundProcess.SoundPlay((int)ESoundFile.Sound, "DeviceConnect");
 		}
 
 		// In None, this checks whether the current game mode is missing a required device and, if
@@ -258,7 +258,7 @@ public class DeviceProcess : MonoBehaviour {
 			{
 				// The move sound plays only when the selection changes, not on every frame the
 				// mouse rests on the button.
-				if (ButtonIndex != index) SoundProcess.SoundPlay(7, "MenuMove");
+				if (ButtonIndex != index) SoundProcess.SoundPlay((int)ESoundFile.Sound, "MenuMove");
 				ButtonIndex = index;
 			}
 			ShowPic = btnPic2;
@@ -334,7 +334,7 @@ public class DeviceProcess : MonoBehaviour {
 		// is still running.
 		if (IsButtonPushing) return;
 		IsButtonPushing = true;
-		SoundProcess.SoundPlay(8, "MenuConform");
+		SoundProcess.SoundPlay((int)ESoundFile.Menu, "MenuConform");
 		if (ProcessType == EnumDeviceProcessType.Single)
 		{
 			if (ButtonIndex == 0) GlobalSetting.DeviceCheckExitGame();

@@ -134,7 +134,7 @@ public class MenuChooseButton : MonoBehaviour {
 			
 			if (NextStep == 0)
 			{
-				SoundProcess.SoundPlay(8, "MenuConform");
+				SoundProcess.SoundPlay((int)ESoundFile.Menu, "MenuConform");
 				MP.GoNext();
 			}
 			else
@@ -144,7 +144,7 @@ public class MenuChooseButton : MonoBehaviour {
 		}
 		else if (ChooseType == 4)
 		{
-			SoundProcess.SoundPlay(8, "MenuConform");
+			SoundProcess.SoundPlay((int)ESoundFile.Menu, "MenuConform");
 			MP.GoNext();
 		}
 	}

@@ -114,12 +114,12 @@ public class MenuChooseMode : MonoBehaviour {
 			PlayerPrefs.SetInt("QualityLevel", GlobalSetting.QualityLevel);
 			GlobalSetting.SetQualitySetting();
 			
-			SoundProcess.SoundPlay(8, "MenuConform");
+			SoundProcess.SoundPlay((int)ESoundFile.Menu, "MenuConform");
 		}
 		else if(ButtonType == 6)
 		{
 			SP.DoDefault();
-			SoundProcess.SoundPlay(8, "MenuConform");
+			SoundProcess.SoundPlay((int)ESoundFile.Menu, "MenuConform");
 		}
 		else if(LoadSenceName == "ChooseMenu")
 		{
@@ -127,7 +127,7 @@ public class MenuChooseMode : MonoBehaviour {
 		}
 		else
 		{
-			SoundProcess.SoundPlay(8, "MenuConform");
+			SoundProcess.SoundPlay((int)ESoundFile.Menu, "MenuConform");
 		}
 		
 		if(GameMode == 4)
@@ -189,7 +189,7 @@ public class MenuChooseMode : MonoBehaviour {
 			gameObject.animation.Play("Button_shak");
 		}
 		
-		SoundProcess.SoundPlay(7, "MenuMove");
+		SoundProcess.SoundPlay((int)ESoundFile.Sound, "MenuMove");
 	}
 
 	private void OnMouseExit()

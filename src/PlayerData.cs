@@ -812,7 +812,7 @@ public class PlayerData : MonoBehaviour{
 							if (NowSP + NextAction.MySP > 0) {
 								setAction(NextAction.AnimName);
 							} else if (AILevel == 0) {
-								SoundProcess.SoundPlay(8, "Warning");	// 沒有體力
+								SoundProcess.SoundPlay((int)ESoundFile.Menu, "Warning");	// 沒有體力
 							}
 						}
 						

@@ -231,7 +231,7 @@ public class SettingProcess : MonoBehaviour {
 					MoveToObject(MouseDownButton);
 					
 					SetMenuAction(hitObj, 1);
-					SoundProcess.SoundPlay(7, "MenuMove");
+					SoundProcess.SoundPlay((int)ESoundFile.Sound, "MenuMove");
 				}else{
 					OldHilightMenu = hitObj;
 					SetMenuAction(hitObj, 1);
