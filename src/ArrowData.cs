@@ -284,11 +284,11 @@ public class ArrowData : MonoBehaviour {
 					
 				DiamondMove dMove = go.GetComponent<DiamondMove>();
 				dMove.TargetPosition = newPos;
-				if(MainProcess.GameLevel==0)
+				if(MainProcess.GameLevel==(int)EnumGameLevel.EnumGameLevel_Easy)
 					dMove.TargetRate = 1.5f;	// easy
-				else if(MainProcess.GameLevel==1)
+				else if(MainProcess.GameLevel==(int)EnumGameLevel.EnumGameLevel_Last)
 					dMove.TargetRate = 1.25f;	// normal
-				else if(MainProcess.GameLevel==2)
+				else if(MainProcess.GameLevel==(int)EnumGameLevel.EnumGameLevel_Hard)
 					dMove.TargetRate = 1.0f;	// hard
 
 				// The first gem moves faster after a head hit.

@@ -84,8 +84,8 @@ public class ChooseProcess : MonoBehaviour
 		}
 
 		GlobalSetting.Init();
-		GameFifo.SetFifoScene(1, 1);
-		GameFifo.SetFifoScene(2, 1);
+		GameFifo.SetFifoScene(1, (int)EnumTypeScene.CheckDevice);
+		GameFifo.SetFifoScene(2, (int)EnumTypeScene.CheckDevice);
 			if (MainProcess.GameMode == (int)EnumGameMode.EnumGameMode_2P) {
 						GameFifo.SendMsg (2, "Scene:Menu");
 				}

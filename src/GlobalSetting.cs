@@ -62,8 +62,8 @@ public class GlobalSetting : MonoBehaviour
 		gameObject.AddComponent<AdvertisingProcess>();
 		gameObject.AddComponent<MAchivementUIManager>();
 		
-		GameFifo.SetFifoScene(1, 1);
-		GameFifo.SetFifoScene(2, 1);
+		GameFifo.SetFifoScene(1, (int)EnumTypeScene.CheckDevice);
+		GameFifo.SetFifoScene(2, (int)EnumTypeScene.CheckDevice);
 		LoadData();
 	}
 	

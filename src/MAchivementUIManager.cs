@@ -260,7 +260,7 @@ public class MAchivementUIManager : MonoBehaviour {
           mUI.transform.FindChild("TextGO/BtnText7").GetComponent<M3DTEXT>().SetTextColor(mBtnColor);
           // Each PageGroup must contain children Achive_Bar1 to Achive_Bar8; a missing name makes
           // FindChild return null and .gameObject throw.
-          mPage1ListGo=new ListGoClass[8]{
+          mPage1ListGo=new ListGoClass[cPageCount]{
               new ListGoClass(mUI.transform.FindChild("Page_A/PageGroup/PageGroup1/Achive_Bar1").gameObject,mDisableGo),
               new ListGoClass(mUI.transform.FindChild("Page_A/PageGroup/PageGroup1/Achive_Bar2").gameObject,mDisableGo),
               new ListGoClass(mUI.transform.FindChild("Page_A/PageGroup/PageGroup1/Achive_Bar3").gameObject,mDisableGo),
@@ -270,7 +270,7 @@ public class MAchivementUIManager : MonoBehaviour {
               new ListGoClass(mUI.transform.FindChild("Page_A/PageGroup/PageGroup1/Achive_Bar7").gameObject,mDisableGo),
               new ListGoClass(mUI.transform.FindChild("Page_A/PageGroup/PageGroup1/Achive_Bar8").gameObject,mDisableGo)
           };
-          mPage2ListGo=new ListGoClass[8]{
+          mPage2ListGo=new ListGoClass[cPageCount]{
               new ListGoClass(mUI.transform.FindChild("Page_A/PageGroup/PageGroup2/Achive_Bar1").gameObject,mDisableGo),
               new ListGoClass(mUI.transform.FindChild("Page_A/PageGroup/PageGroup2/Achive_Bar2").gameObject,mDisableGo),
               new ListGoClass(mUI.transform.FindChild("Page_A/PageGroup/PageGroup2/Achive_Bar3").gameObject,mDisableGo),
@@ -280,7 +280,7 @@ public class MAchivementUIManager : MonoBehaviour {
               new ListGoClass(mUI.transform.FindChild("Page_A/PageGroup/PageGroup2/Achive_Bar7").gameObject,mDisableGo),
               new ListGoClass(mUI.transform.FindChild("Page_A/PageGroup/PageGroup2/Achive_Bar8").gameObject,mDisableGo)
           };
-          mPage3ListGo=new ListGoClass[8]{
+          mPage3ListGo=new ListGoClass[cPageCount]{
               new ListGoClass(mUI.transform.FindChild("Page_A/PageGroup/PageGroup3/Achive_Bar1").gameObject,mDisableGo),
               new ListGoClass(mUI.transform.FindChild("Page_A/PageGroup/PageGroup3/Achive_Bar2").gameObject,mDisableGo),
               new ListGoClass(mUI.transform.FindChild("Page_A/PageGroup/PageGroup3/Achive_Bar3").gameObject,mDisableGo),
@@ -290,8 +290,8 @@ public class MAchivementUIManager : MonoBehaviour {
               new ListGoClass(mUI.transform.FindChild("Page_A/PageGroup/PageGroup3/Achive_Bar7").gameObject,mDisableGo),
               new ListGoClass(mUI.transform.FindChild("Page_A/PageGroup/PageGroup3/Achive_Bar8").gameObject,mDisableGo)
           }; 
-          // Same x as the tween targets; y 0 equals cPage2Y, putting the middle container in view.
-          mScrollList.transform.localPosition=new Vector3(-654.4727f, 0, 0);
+          // Same x as the tween targets; cPage2Y puts the middle container in view.
+          mScrollList.transform.localPosition=new Vector3(-654.4727f, cPage2Y, 0);
           ShowPage();
           mPageTEXT.text=(mNowPageIndex+1).ToString()+" / 7";
           // "-1" stays shown until the host answers. The request goes out only after the text
@@ -375,7 +375,7 @@ public class MAchivementUIManager : MonoBehaviour {
           if (mScrollList != null)
           {
               Debug.Log("移動結束跳回");
-              mScrollList.transform.localPosition = new Vector3(-654.4727f, 0, 0);
+              mScrollList.transform.localPosition = new Vector3(-654.4727f, cPage2Y, 0);
           }
       }
       // 關閉容器

@@ -46,7 +46,7 @@ public class MTeachProcess : MonoBehaviour {
 		// mStep starts at 0, so -1 gets past the early return and takes the default branch.
 		// CloseMe then hides the cameras and light that ShowStep turned on.
 		ShowStep(-1);
-		CloseMe(1);
+		CloseMe((int)EnumTeachWhichOne.PauseGameEventHide);
 		
 	}
 	
@@ -295,7 +295,7 @@ public class MTeachProcess : MonoBehaviour {
 	{
 		m2DTeachCamera.enabled=false;
 		m3DTeacherCamera.enabled=false;
-        if(iType==1)
+        if(iType==(int)EnumTeachWhichOne.PauseGameEventHide)
 		{
 			if(mAniGO!=null)
 			{
@@ -307,7 +307,7 @@ public class MTeachProcess : MonoBehaviour {
 				mAniGO=null;
 			}
 		}
-		else if(iType==2)
+		else if(iType==(int)EnumTeachWhichOne.PauseGameEventHide2)
 		{
 			 
 			if(mShakeAniGO1!=null)

@@ -395,7 +395,7 @@ public class MainProcess : MonoBehaviour
         // StartGame needs p1 and p2 set, so it must come after the Init calls.
         StartGame();
 
-        SetCameraType(0);
+        SetCameraType((int)EnumCameraType.CameraType_Auto);
 
         SoundProcess.MusicPlay(Application.loadedLevelName);
 
@@ -713,25 +713,25 @@ public class MainProcess : MonoBehaviour
                 }
                 else if (GameMode == (int)EnumGameMode.EnumGameMode_1P && Time.time < (p1.TrainingTime + 10))
                 {
-                    MTeachProcess.Instance().CloseMe(1);
+                    MTeachProcess.Instance().CloseMe((int)EnumTeachWhichOne.PauseGameEventHide);
                 }
             }
 
             if (GameMode == (int)EnumGameMode.EnumGameMode_2P && p2.NowStatusType != (int)EnumPlayerStatus.PS_Shake && p2.NowStatusType != (int)EnumPlayerStatus.PS_AIShake && MTeachProcess.Instance().mShakeAniGO1 != null)
             {
                 Debug.Log("738關閉2P小白人 " + p2.NowStatusType);
-                MTeachProcess.Instance().CloseMe(2);
+                MTeachProcess.Instance().CloseMe((int)EnumTeachWhichOne.PauseGameEventHide2);
             }
 
             if (GameMode == (int)EnumGameMode.EnumGameMode_2P && p1.NowStatusType != (int)EnumPlayerStatus.PS_Shake && p1.NowStatusType != (int)EnumPlayerStatus.PS_AIShake && MTeachProcess.Instance().mShakeAniGO2 != null)
             {
                 Debug.Log("743關閉1P小白人" + p1.NowStatusType);
-                MTeachProcess.Instance().CloseMe(3);
+                MTeachProcess.Instance().CloseMe((int)EnumTeachWhichOne.PauseGameEventHide3);
             }
 
             if (GameMode == (int)EnumGameMode.EnumGameMode_1P && p1.NowStatusType != (int)EnumPlayerStatus.PS_Shake && p1.NowStatusType != (int)EnumPlayerStatus.PS_AIShake && MTeachProcess.Instance().mShakeAniGO1 != null)
             {
-                MTeachProcess.Instance().CloseMe(2);
+                MTeachProcess.Instance().CloseMe((int)EnumTeachWhichOne.PauseGameEventHide2);
             }
         }
         if (IsGamePause == true)
@@ -779,12 +779,12 @@ public class MainProcess : MonoBehaviour
                                                             BaseSize * 9.002207f, BaseSize * 5.523406f),
                                                           GetPicture("CN2"), ScaleMode.ScaleToFit);
 
-            if (WinPlayer == 1)
+            if (WinPlayer == (int)EnumGamePlayerResult.EnumGamePlayerResult_P1)
             {
                 GUI.DrawTexture(new Rect((Gu * 50) + BaseSize * 13, y + (BaseSize * 33), BaseSize * 20, BaseSize * 5),
                                                                   GetPicture("Winner"), ScaleMode.ScaleToFit);
             }
-            else if (WinPlayer == 2)
+            else if (WinPlayer == (int)EnumGamePlayerResult.EnumGamePlayerResult_P2)
             {
                 GUI.DrawTexture(new Rect((Gu * 50) + BaseSize * 13, y + (BaseSize * 61.5f), BaseSize * 20, BaseSize * 5),
                                                                   GetPicture("Winner"), ScaleMode.ScaleToFit);
@@ -961,7 +961,7 @@ public class MainProcess : MonoBehaviour
                 {
                     IsOldConformPlayer2 = true;
                 }
-                SetCameraType(2);
+                SetCameraType((int)EnumCameraType.Camera50Percent);
                 GameFifo.SetFifoScene(1, (int)EnumTypeScene.PreparingBox);
                 GameFifo.SetFifoScene(2, (int)EnumTypeScene.PreparingBox);
                 GameStep = EnumGameStep.StartConform;
@@ -972,7 +972,7 @@ public class MainProcess : MonoBehaviour
                 GameStep = EnumGameStep.Ready;
                 GameWaitTime = 1;
                 NextOneSecTime = Time.time + 1;
-                SetCameraType(0);
+                SetCameraType((int)EnumCameraType.CameraType_Auto);
             }
         }
         else if (GameStep == EnumGameStep.StartConform)
@@ -1011,7 +1011,7 @@ public class MainProcess : MonoBehaviour
                 GameStep = EnumGameStep.Ready;
                 GameWaitTime = 1;
                 NextOneSecTime = Time.time + 1;
-                SetCameraType(0);
+                SetCameraType((int)EnumCameraType.CameraType_Auto);
                 if (IsSendScore && GameMode == (int)EnumGameMode.EnumGameMode_1P)
                 {
                     StartCoroutine(UploadScore.GameStart());
@@ -1382,7 +1382,7 @@ public class MainProcess : MonoBehaviour
         {
             // With keyboard off, device messages are skipped while the device screen is up or the
             // versions differ.
-            if (DeviceProcess.ProcessType != 0) return;
+            if (DeviceProcess.ProcessType != EnumDeviceProcessType.None) return;
             if (IsVersionDiff == true) return;
         }
 
@@ -2290,7 +2290,7 @@ public class MainProcess : MonoBehaviour
             p1.ContinueGame();
             p2.ContinueGame();
             p1.ContinueGame();
-            SetCameraType(0);
+            SetCameraType((int)EnumCameraType.CameraType_Auto);
             GameFifo.SetFifoScene(1, (int)EnumTypeScene.PreparingBox);
             GameFifo.SetFifoScene(2, (int)EnumTypeScene.PreparingBox);
             GameStep = EnumGameStep.Start;

@@ -36,8 +36,8 @@ public class MenuProcess : MonoBehaviour
 		
 		GlobalSetting.Init();
 		
-		GameFifo.SetFifoScene(1, 1);
-		GameFifo.SetFifoScene(2, 1);
+		GameFifo.SetFifoScene(1, (int)EnumTypeScene.CheckDevice);
+		GameFifo.SetFifoScene(2, (int)EnumTypeScene.CheckDevice);
 
 		SetMenus();
 

@@ -284,9 +284,9 @@ public class PlayerData : MonoBehaviour{
 	public void StartGame() {
 		
 		// 場景 的 Close 新手 進來時關閉訓練教學
-		MTeachProcess.Instance().CloseMe(1);	// 準備狀態
-		MTeachProcess.Instance().CloseMe(2); 	// mouse 穿弓
-		MTeachProcess.Instance().CloseMe(3); 	// 急救
+		MTeachProcess.Instance().CloseMe((int)EnumTeachWhichOne.PauseGameEventHide);	// 準備狀態
+		MTeachProcess.Instance().CloseMe((int)EnumTeachWhichOne.PauseGameEventHide2); 	// mouse 穿弓
+		MTeachProcess.Instance().CloseMe((int)EnumTeachWhichOne.PauseGameEventHide3); 	// 急救
 
 		
 		TrainingTime = Time.time;
@@ -827,7 +827,7 @@ public class PlayerData : MonoBehaviour{
 
 		// 取得體力
 		// 各種動作更新能量
-		if (NowStatusType == 8) {
+		if (NowStatusType == (int)EnumPlayerStatus.PS_Shake) {
 			
 			// 電池低電時為急除
 
@@ -885,7 +885,7 @@ public class PlayerData : MonoBehaviour{
 		// when that timer runs out or SP exceeds 75% of MaxSP, for example 7500 of 10000.
 		if (NowSP < AttackConsumeSP) {
 			
-			if (NowStatusType != 8 && NowStatusType == 0) {
+			if (NowStatusType != (int)EnumPlayerStatus.PS_Shake && NowStatusType == 0) {
 				
 				setStatusAction("Power_off");
 				
@@ -896,7 +896,7 @@ public class PlayerData : MonoBehaviour{
 			}
 			
 		} else {
-			if (NowStatusType == 8) {
+			if (NowStatusType == (int)EnumPlayerStatus.PS_Shake) {
 				
 				if (PowerOffTime < Time.time || NowSP > MaxSP * 0.75f ) {
 					setStatusAction("Idle");
@@ -1177,7 +1177,7 @@ public void ParseArmAngle(string AngleStr) {
 		return;
 	}
 	
-	if (NowStatusType == 8) {
+	if (NowStatusType == (int)EnumPlayerStatus.PS_Shake) {
 		// 急除中不判斷弓弦
 		return;
 	}
@@ -1283,7 +1283,7 @@ public void RunAI() {
 			AIActionTimeQueue.Add(AIAttackMinTime + Random.value * (AIAttackMaxTime - AIAttackMinTime));
 		}
 		
-		if ( AIActionQueue.Count == 0 && NowStatusType != 8 ) {
+		if ( AIActionQueue.Count == 0 && NowStatusType != (int)EnumPlayerStatus.PS_Shake ) {
 			int actionRandom = Random.Range(0, AIActionCombos.Count); // 亂數
 			string action_test = (string) AIActionCombos[actionRandom];
 			
@@ -1389,9 +1389,9 @@ public bool CheckOutBound() {
 		Debug.Log("超過急救時間");
 		
 		// 場景 的 Close 新手 進來時關閉訓練教學
-		MTeachProcess.Instance().CloseMe(1);	// 準備狀態
-		MTeachProcess.Instance().CloseMe(2); 	// mouse 穿弓
-		MTeachProcess.Instance().CloseMe(3); 	// 急救結束
+		MTeachProcess.Instance().CloseMe((int)EnumTeachWhichOne.PauseGameEventHide);	// 準備狀態
+		MTeachProcess.Instance().CloseMe((int)EnumTeachWhichOne.PauseGameEventHide2); 	// mouse 穿弓
+		MTeachProcess.Instance().CloseMe((int)EnumTeachWhichOne.PauseGameEventHide3); 	// 急救結束
 		
 		
 		string ActionName = "Outofbounds2";
@@ -1421,7 +1421,7 @@ public bool CheckOutBound() {
 		return true;
 	}
 	
-	MoveCamera(5);
+	MoveCamera((int)EnumMoveCameraType.CameraType_PlayerCam);
 	
 	float addSP = 0; // 增加 SP 
 	
@@ -1473,9 +1473,9 @@ public bool CheckOutBound() {
 		// 急救結束
 		// 場景 的 Close 新手 進來時關閉訓練教學
 		if (PlayID == 1) {
-			MTeachProcess.Instance().CloseMe(3);
+			MTeachProcess.Instance().CloseMe((int)EnumTeachWhichOne.PauseGameEventHide3);
 		} else {
-			MTeachProcess.Instance().CloseMe(2);
+			MTeachProcess.Instance().CloseMe((int)EnumTeachWhichOne.PauseGameEventHide2);
 		}
 		
 		// The counter resets so a later fall starts from zero.
