@@ -652,7 +652,7 @@ public class MainProcess : MonoBehaviour
 
             // 印出Player的Bar
             int Blink = (int)(Time.time * 100) % 50;
-            float per = (float)(1.0f * p1.NowSP / p1.MaxSP);
+            float per = 1.0f * p1.NowSP / p1.MaxSP;
             string bpng = "Power";
             string spng = "PowerStatus";
             if (p1.NowSP < PlayerData.AttackConsumeSP)
@@ -671,7 +671,7 @@ public class MainProcess : MonoBehaviour
             }
 
             // 印出Player的Bar
-            per = (float)(1.0f * p2.NowSP / p2.MaxSP);
+            per = 1.0f * p2.NowSP / p2.MaxSP;
             bpng = "Power";
             spng = "PowerStatus";
             if (p2.NowSP < PlayerData.AttackConsumeSP)
@@ -755,8 +755,8 @@ public class MainProcess : MonoBehaviour
 
             int AttPer = 0;
             int HitPer = 0;
-            if (p1.TotalAttackCount > 0) AttPer = (int)((100 * p1.TotalPunchCount) / p1.TotalAttackCount);
-            if (p2.TotalAttackCount > 0) HitPer = (int)((100 * p2.TotalPunchCount) / p2.TotalAttackCount);
+            if (p1.TotalAttackCount > 0) AttPer = (100 * p1.TotalPunchCount) / p1.TotalAttackCount;
+            if (p2.TotalAttackCount > 0) HitPer = (100 * p2.TotalPunchCount) / p2.TotalAttackCount;
 
             GUI.DrawTexture(new Rect((Gu * 50) - (BaseSize * 40), y + (BaseSize * 10.8f), BaseSize * 78, BaseSize * 78), GetPicture("ResuleList"), ScaleMode.ScaleToFit);
 
@@ -2005,7 +2005,7 @@ public class MainProcess : MonoBehaviour
             // Each character is drawn with its own picture, named by the prefix plus the
             // character, for example "A7".
             string s2 = sType + valString.Substring(i, 1);
-            GUI.DrawTexture(new Rect(left + (width * i), top, width + (float)(3), height), GetText(s2), ScaleMode.ScaleToFit);
+            GUI.DrawTexture(new Rect(left + (width * i), top, width + 3, height), GetText(s2), ScaleMode.ScaleToFit);
         }
     }
 
