@@ -222,8 +222,7 @@ public class DeviceProcess : MonoBehaviour {
 		// Textures are cached by key in a static table shared by all instances, so each one is
 		// loaded once; a failed load is stored too and returned from then on.
 		if (Pictures.Contains(key)) return (Texture2D)Pictures[key];
-		string Indexvalue = "Photos/UI/" + key;
-		Pictures[key] = GlobalSetting.LoadTexture2D(Indexvalue);
+		Pictures[key] = GlobalSetting.LoadTexture2D("Photos/UI/" + key);
 		return (Texture2D)Pictures[key];
 	}
 	/// <summary>

@@ -34,8 +34,7 @@ public class DiamondMove : MonoBehaviour {
 		float parameter = TotalTime - (StartTime - Time.time);
 		parameter /= TotalTime;
 		
-		Vector3 v = Vector3.Lerp(StartPosition, TargetPosition, parameter);
-		transform.position = v;
+		transform.position = Vector3.Lerp(StartPosition, TargetPosition, parameter);
 		
 		transform.localScale = TargetScale * parameter;
 	}

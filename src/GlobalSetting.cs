@@ -639,15 +639,13 @@ public class GlobalSetting : MonoBehaviour
 		// The texture name is only the file name, so the fallback load looks at the Resources
 		// root.
 		string dirkey = obj.renderer.material.mainTexture.name;
-		Texture2D newpic = LoadTexture2D(dirkey);
-		obj.renderer.material.mainTexture = newpic;
+		obj.renderer.material.mainTexture = LoadTexture2D(dirkey);
 	}
 	
 	static public void RefreshLangTexture(ref Texture2D pic) {
 		if(pic == null) return;
 		
-		Texture2D newpic = LoadTexture2D(pic.name);
-		pic = newpic;
+		pic = LoadTexture2D(pic.name);
 	}
 	
 	public static void SetGameObjectEnabled(GameObject obj, bool IsEnabled) {

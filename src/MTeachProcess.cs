@@ -224,8 +224,7 @@ public class MTeachProcess : MonoBehaviour {
 	}
 	GameObject MakeGO(string iPath)
 	{
-		GameObject aGO=Instantiate(Resources.Load(iPath)) as GameObject;
-		return aGO;
+		return Instantiate(Resources.Load(iPath)) as GameObject;
 	}
 	float mWaitTIme;
 	/// <summary>

@@ -185,8 +185,7 @@ public class MainProcess : MonoBehaviour
         Sence.SenceCamAim = "CamStart"; //啦啦隊
 
         // 修改天空
-        SkyboxControl obj = GetComponent<SkyboxControl>();
-        obj.setSkybox(NowGamePlace);
+        GetComponent<SkyboxControl>().setSkybox(NowGamePlace);
 
         // 預設值挷定
         cam = GameObject.Find("CameraAll");
@@ -2004,8 +2003,7 @@ public class MainProcess : MonoBehaviour
         {
             // Each character is drawn with its own picture, named by the prefix plus the
             // character, for example "A7".
-            string s2 = sType + valString.Substring(i, 1);
-            GUI.DrawTexture(new Rect(left + (width * i), top, width + 3, height), GetText(s2), ScaleMode.ScaleToFit);
+            GUI.DrawTexture(new Rect(left + (width * i), top, width + 3, height), GetText(sType + valString.Substring(i, 1)), ScaleMode.ScaleToFit);
         }
     }
 

@@ -72,7 +72,6 @@ public class ParticleWait : MonoBehaviour
 			StopTime = 0f;
 		}
 
-		string ggg = string.Empty;
-		gameObject.GetComponent(ggg);
+		gameObject.GetComponent(string.Empty);
 	}
 }
