@@ -548,8 +548,8 @@ public class MainProcess : MonoBehaviour
         else if (GameStep == EnumGameStep.Fighting && IsCameraPlay == false)
         {
             // Splits the seconds into m:ss digits. Example: 75 gives 1, 1, 5.
-            int Round2 = (GameTime % 60) / 10;
-            int Round3 = GameTime % 10;
+            int SecTens = (GameTime % 60) / 10;
+            int SecOnes = GameTime % 10;
             float t1 = BaseSize * 2;
             if (GameMode == (int)EnumGameMode.EnumGameMode_2P)
             {
@@ -565,15 +565,15 @@ public class MainProcess : MonoBehaviour
                 tsx = 4 - tsx;
                 GUI.DrawTexture(new Rect((CenterL) - (BaseSize * 5.0f * tsx), t1 + (BaseSize * 8), BaseSize * 3 * tsx, BaseSize * 4 * tsx), GetText("R" + GameTime / 60), ScaleMode.ScaleToFit);
                 GUI.DrawTexture(new Rect((CenterL) - (BaseSize * 2.2f * tsx), t1 + (BaseSize * 8), BaseSize * 3 * tsx, BaseSize * 4 * tsx), GetText("RMaoHao"), ScaleMode.ScaleToFit);
-                GUI.DrawTexture(new Rect((CenterL) - (BaseSize * 0.0f * tsx), t1 + (BaseSize * 8), BaseSize * 3 * tsx, BaseSize * 4 * tsx), GetText("R" + Round2), ScaleMode.ScaleToFit);
-                GUI.DrawTexture(new Rect((CenterL) + (BaseSize * 3.0f * tsx), t1 + (BaseSize * 8), BaseSize * 3 * tsx, BaseSize * 4 * tsx), GetText("R" + Round3), ScaleMode.ScaleToFit);
+                GUI.DrawTexture(new Rect((CenterL) - (BaseSize * 0.0f * tsx), t1 + (BaseSize * 8), BaseSize * 3 * tsx, BaseSize * 4 * tsx), GetText("R" + SecTens), ScaleMode.ScaleToFit);
+                GUI.DrawTexture(new Rect((CenterL) + (BaseSize * 3.0f * tsx), t1 + (BaseSize * 8), BaseSize * 3 * tsx, BaseSize * 4 * tsx), GetText("R" + SecOnes), ScaleMode.ScaleToFit);
             }
             else
             {
                 GUI.DrawTexture(new Rect((CenterL) - (BaseSize * 5), t1 + (BaseSize * 8), BaseSize * 3, BaseSize * 4), GetText((GameTime / 60)), ScaleMode.ScaleToFit);
                 GUI.DrawTexture(new Rect((CenterL) - (BaseSize * 2.2f), t1 + (BaseSize * 8), BaseSize * 3, BaseSize * 4), GetText("MaoHao"), ScaleMode.ScaleToFit);
-                GUI.DrawTexture(new Rect((CenterL) - (BaseSize * 0.0f), t1 + (BaseSize * 8), BaseSize * 3, BaseSize * 4), GetText(Round2), ScaleMode.ScaleToFit);
-                GUI.DrawTexture(new Rect((CenterL) + (BaseSize * 3.0f), t1 + (BaseSize * 8), BaseSize * 3, BaseSize * 4), GetText(Round3), ScaleMode.ScaleToFit);
+                GUI.DrawTexture(new Rect((CenterL) - (BaseSize * 0.0f), t1 + (BaseSize * 8), BaseSize * 3, BaseSize * 4), GetText(SecTens), ScaleMode.ScaleToFit);
+                GUI.DrawTexture(new Rect((CenterL) + (BaseSize * 3.0f), t1 + (BaseSize * 8), BaseSize * 3, BaseSize * 4), GetText(SecOnes), ScaleMode.ScaleToFit);
             }
             GUI.DrawTexture(new Rect((CenterL) - (BaseSize * 20), t1 - (BaseSize * 1), BaseSize * 40, BaseSize * 10.5f), GetPicture("RoundBG"), ScaleMode.ScaleToFit);
             GUI.DrawTexture(new Rect((CenterL) - (BaseSize * 12), t1 + (BaseSize * 1), BaseSize * 24, BaseSize * 6), GetText("Round" + GameRound), ScaleMode.ScaleToFit);
@@ -752,10 +752,10 @@ public class MainProcess : MonoBehaviour
             float x = (Gu * 50) + BaseSize * 8;
             float y = (Gh * 50) - (BaseSize * 50);
 
-            int AttPer = 0;
-            int HitPer = 0;
-            if (p1.TotalAttackCount > 0) AttPer = (100 * p1.TotalPunchCount) / p1.TotalAttackCount;
-            if (p2.TotalAttackCount > 0) HitPer = (100 * p2.TotalPunchCount) / p2.TotalAttackCount;
+            int p1per = 0;
+            int p2per = 0;
+            if (p1.TotalAttackCount > 0) p1per = (100 * p1.TotalPunchCount) / p1.TotalAttackCount;
+            if (p2.TotalAttackCount > 0) p2per = (100 * p2.TotalPunchCount) / p2.TotalAttackCount;
 
             GUI.DrawTexture(new Rect((Gu * 50) - (BaseSize * 40), y + (BaseSize * 10.8f), BaseSize * 78, BaseSize * 78), GetPicture("ResuleList"), ScaleMode.ScaleToFit);
 
@@ -765,12 +765,12 @@ public class MainProcess : MonoBehaviour
             DrawNumberText("A", "" + p1.WinCount, x, y + (BaseSize * 26.5f), (BaseSize * 4), (BaseSize * 5)); // 獲生勝
             DrawNumberText("A", "" + p1.TotalAttackCount, x, y + (BaseSize * 31f), (BaseSize * 4), (BaseSize * 5)); // 總發數
             DrawNumberText("A", "" + p1.TotalPunchCount, x, y + (BaseSize * 35.4f), (BaseSize * 4), (BaseSize * 5)); // 命中數
-            DrawNumberText("A", "" + AttPer, x, y + (BaseSize * 39.8f), (BaseSize * 4), (BaseSize * 5)); // 命中數
+            DrawNumberText("A", "" + p1per, x, y + (BaseSize * 39.8f), (BaseSize * 4), (BaseSize * 5)); // 命中數
 
             DrawNumberText("B", "" + p2.WinCount, x, y + (BaseSize * 55), (BaseSize * 4), (BaseSize * 5)); // 獲生勝
             DrawNumberText("B", "" + p2.TotalAttackCount, x, y + (BaseSize * 59.6f), (BaseSize * 4), (BaseSize * 5)); // 總發數
             DrawNumberText("B", "" + p2.TotalPunchCount, x, y + (BaseSize * 64), (BaseSize * 4), (BaseSize * 5)); // 命中數
-            DrawNumberText("B", "" + HitPer, x, y + (BaseSize * 68.5f), (BaseSize * 4), (BaseSize * 5)); // 命中數
+            DrawNumberText("B", "" + p2per, x, y + (BaseSize * 68.5f), (BaseSize * 4), (BaseSize * 5)); // 命中數
             GUI.DrawTexture(new Rect(Gu * 50 * 0.971189934518f - BaseSize * 20, y + (BaseSize * 22.11129f),
                                                             BaseSize * 9.002207f, BaseSize * 5.523406f),
                                                           GetPicture("CN1"), ScaleMode.ScaleToFit);
@@ -820,8 +820,8 @@ public class MainProcess : MonoBehaviour
             float x = (Gu * 50) - ((BaseSize * 80) / 2);
             float y = (Gh * 50) - ((BaseSize * 60) / 2);
 
-            int n1 = (int)(Time.time * 100) % 100;
-            if (n1 < 50) GUI.DrawTexture(new Rect(x + (BaseSize * 14.4f), y + (BaseSize * 43), BaseSize * 51.2f, BaseSize * 6.4f), GetPicture("DiamondContinue"), ScaleMode.ScaleToFit);
+            int Blink = (int)(Time.time * 100) % 100;
+            if (Blink < 50) GUI.DrawTexture(new Rect(x + (BaseSize * 14.4f), y + (BaseSize * 43), BaseSize * 51.2f, BaseSize * 6.4f), GetPicture("DiamondContinue"), ScaleMode.ScaleToFit);
 
             if (DiamondCount < 10)
             {
@@ -830,10 +830,10 @@ public class MainProcess : MonoBehaviour
             }
             else
             {
-                int n2 = DiamondCount / 10;
-                int n3 = DiamondCount % 10;
-                GUI.DrawTexture(new Rect(x + (BaseSize * 45), y + (BaseSize * 7), BaseSize * 15, BaseSize * 15), GetPicture("DiamondCount" + n2), ScaleMode.ScaleToFit);
-                GUI.DrawTexture(new Rect(x + (BaseSize * 60), y + (BaseSize * 7), BaseSize * 15, BaseSize * 15), GetPicture("DiamondCount" + n3), ScaleMode.ScaleToFit);
+                int DiamondTens = DiamondCount / 10;
+                int DiamondOnes = DiamondCount % 10;
+                GUI.DrawTexture(new Rect(x + (BaseSize * 45), y + (BaseSize * 7), BaseSize * 15, BaseSize * 15), GetPicture("DiamondCount" + DiamondTens), ScaleMode.ScaleToFit);
+                GUI.DrawTexture(new Rect(x + (BaseSize * 60), y + (BaseSize * 7), BaseSize * 15, BaseSize * 15), GetPicture("DiamondCount" + DiamondOnes), ScaleMode.ScaleToFit);
             }
 
             GlobalSetting.ShowMouse();
@@ -1301,8 +1301,8 @@ public class MainProcess : MonoBehaviour
         else if (GameStep == EnumGameStep.ShowDiamond)
         {
             // Splits the result string on commas; here the pieces are only counted for the log.
-            string[] s = DiamondResult.Split((","[0]));
-            Debug.LogError("DiamondResults=" + s.Length + " string=" + DiamondResult);
+            string[] Results = DiamondResult.Split((","[0]));
+            Debug.LogError("DiamondResults=" + Results.Length + " string=" + DiamondResult);
             GameStep = EnumGameStep.ShowDiamondConform;
         }
         else if (GameStep == EnumGameStep.ShowDiamondConform)
@@ -1668,13 +1668,13 @@ public class MainProcess : MonoBehaviour
             r.enabled = IsShow;
         }
         // The PlayerEvent helper renderers stay hidden whatever IsShow is.
-        foreach (PlayerEvent r in player1.GetComponentsInChildren<PlayerEvent>())
+        foreach (PlayerEvent pe in player1.GetComponentsInChildren<PlayerEvent>())
         {
-            r.renderer.enabled = false;
+            pe.renderer.enabled = false;
         }
-        foreach (PlayerEvent r in player2.GetComponentsInChildren<PlayerEvent>())
+        foreach (PlayerEvent pe in player2.GetComponentsInChildren<PlayerEvent>())
         {
-            r.renderer.enabled = false;
+            pe.renderer.enabled = false;
 		}
     }
 
@@ -1687,15 +1687,15 @@ public class MainProcess : MonoBehaviour
         Texture2D btnT;
         // Blinks the selected button with real time: about half of each second shows the
         // highlighted picture.
-        int temp = (int)((Time.realtimeSinceStartup * 10) % 10);
-        if (temp < 5 && index == ButtonIndex)
+        int Blink = (int)((Time.realtimeSinceStartup * 10) % 10);
+        if (Blink < 5 && index == ButtonIndex)
         {
-            temp = 0;
+            Blink = 0;
             
         }
         else
         {
-            temp = 1;
+            Blink = 1;
         }
         bool IsInRect = (mouseX >= left && mouseY >= top && mouseX <= left + width && mouseY <= top + height);
         // A click counts on mouse release inside the rect, at most once every 0.3 s of real time,
@@ -1703,7 +1703,7 @@ public class MainProcess : MonoBehaviour
         bool Result = IsInRect && Input.GetMouseButtonUp(0) && ButtonClickTime + 0.3f < Time.realtimeSinceStartup;
         if (Result && IsInRect) ButtonClickTime = Time.realtimeSinceStartup;
         
-        if ( IsInRect||temp==0)
+        if ( IsInRect||Blink==0)
         {
             // A negative index is a button that cannot be selected by keys; it neither moves the
             // selection nor calls ChooseButton.
@@ -2057,8 +2057,8 @@ public class MainProcess : MonoBehaviour
     /// <returns></returns>
     public Texture2D GetActionPicture(int index, string sKey)
     {
-        Texture2D p = null;
-        string s = "";
+        Texture2D Pic = null;
+        string PicName = "";
         // The index argument is always replaced by 1, since only the device1 pictures are
         // registered.
         index = 1;
@@ -2070,25 +2070,25 @@ public class MainProcess : MonoBehaviour
         }
         // Steps through numbered frames every 0.5 s and wraps to frame 0 when the next name is not
         // registered.
-        s = "device" + index + "/" + sKey + ChangePicStep;
-        if (PictureNames.Contains(s))
+        PicName = "device" + index + "/" + sKey + ChangePicStep;
+        if (PictureNames.Contains(PicName))
         {
-            p = GetPicture(s);
+            Pic = GetPicture(PicName);
         }
         else
         {
             ChangePicStep = 0;
-            s = "device" + index + "/" + sKey + ChangePicStep;
-            if (PictureNames.Contains(s))
+            PicName = "device" + index + "/" + sKey + ChangePicStep;
+            if (PictureNames.Contains(PicName))
             {
-                p = GetPicture(s);
+                Pic = GetPicture(PicName);
             }
         }
-        if (!p)
+        if (!Pic)
         {
-            Debug.Log(" GetActionPicture: " + s + " not found!");
+            Debug.Log(" GetActionPicture: " + PicName + " not found!");
         }
-        return p;
+        return Pic;
     }
 
     // 0.0f 到 1.0飛到2.0f飛回去
