@@ -127,15 +127,15 @@ public class ArrowData : MonoBehaviour {
 		if(ArrowLineTrailRenderer)
 			ArrowLineTrailRenderer.enabled = false;
 		
-		int isdiamond=0;
+		int attackResult=0;
 		if(MainProcess.GameStep==EnumGameStep.Fighting) {
-			isdiamond = mData.ParseAttack(0);
+			attackResult = mData.ParseAttack(0);
 		}
 
 		SetParticle(1);
 		
 		if(MainProcess.IsDiamondMode
-		   && isdiamond==1
+		   && attackResult==1
 		   && mData.PlayID==1) {
 			AddDiamond();
 		}

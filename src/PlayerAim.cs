@@ -68,11 +68,11 @@ public class PlayerAim : MonoBehaviour
 
 			if (AimDot)
 			{
-				Color bomb = AimDot.guiTexture.color;
+				Color dotColor = AimDot.guiTexture.color;
 				// fReaAim falls from 40 at 15 per second, so AimDot becomes fully opaque after
 				// about 2.7 s.
-				bomb.a = 1f - (fReaAim / fReaAimMax);
-				AimDot.guiTexture.color = bomb;
+				dotColor.a = 1f - (fReaAim / fReaAimMax);
+				AimDot.guiTexture.color = dotColor;
 			}
 		}
 		else
@@ -100,16 +100,16 @@ public class PlayerAim : MonoBehaviour
 
 			if (AimDot)
 			{
-				Color bomb = AimDot.guiTexture.color;
-				bomb.a = 1f - (fEyeshotZoom / fEyeshotZoomMax);
-				AimDot.guiTexture.color = bomb;
+				Color dotColor = AimDot.guiTexture.color;
+				dotColor.a = 1f - (fEyeshotZoom / fEyeshotZoomMax);
+				AimDot.guiTexture.color = dotColor;
 			}
 		}
 		
-		Color bomb2 = this.guiTexture.color;
+		Color aimColor = this.guiTexture.color;
 		// Opacity follows the scale. At 12 the reticle is transparent; at 0 it is fully opaque.
-		bomb2.a = 1f - (fEyeshotZoom / fEyeshotZoomMax);
-		this.guiTexture.color = bomb2;
+		aimColor.a = 1f - (fEyeshotZoom / fEyeshotZoomMax);
+		this.guiTexture.color = aimColor;
 
 		Vector3 BackupScale = transform.localScale;
 		BackupScale.x = fEyeshotZoom;

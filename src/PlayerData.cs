@@ -1285,12 +1285,12 @@ public void RunAI() {
 		
 		if ( AIActionQueue.Count == 0 && NowStatusType != (int)EnumPlayerStatus.PS_Shake ) {
 			int actionRandom = Random.Range(0, AIActionCombos.Count); // 亂數
-			string action_test = (string) AIActionCombos[actionRandom];
+			string combo = (string) AIActionCombos[actionRandom];
 			
-			string[] action_test2 = action_test.Split(',');
+			string[] comboActions = combo.Split(',');
 			
-			for (int i = 0; i < action_test2.Length; i++ ) {
-				AIActionQueue.Add(action_test2[i]);
+			for (int i = 0; i < comboActions.Length; i++ ) {
+				AIActionQueue.Add(comboActions[i]);
 				AIActionTimeQueue.Add(AIAttackMinTime + Random.value * (AIAttackMaxTime - AIAttackMinTime));
 			}
 			
@@ -1301,13 +1301,13 @@ public void RunAI() {
 	// 讀取 
 	if (AIActionQueue.Count > 0 ) {
 		string NewKey = (string) AIActionQueue[0];
-		float NewStartTime = (float) AIActionTimeQueue[0];
+		float NewWaitTime = (float) AIActionTimeQueue[0];
 		AIActionQueue.RemoveAt(0);
 		AIActionTimeQueue.RemoveAt(0);
 		
 		AddKeyQueue(NewKey);
 		AINextRunTime = 0;
-		AINextWaitTime = NewStartTime;
+		AINextWaitTime = NewWaitTime;
 		
 	}
 
@@ -1319,14 +1319,14 @@ public void CheckRestore() {
 	if (Time.time > NextRestoreTime ) {
 		NextRestoreTime = Time.time + 0.1f; // 定時增加 SP
 		
-		int AISpeed = 1;
+		int restoreIndex = 1;
 		if (NowActionType == 8) {
-			AISpeed = 0;
+			restoreIndex = 0;
 		} else {
-			AISpeed = 1;
+			restoreIndex = 1;
 		}
 		
-		int addPower = (int)NowStatusRestoreSP[AISpeed];
+		int addPower = (int)NowStatusRestoreSP[restoreIndex];
 		
 		
 		if (addPower < 0) {
