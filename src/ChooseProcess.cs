@@ -676,11 +676,11 @@ public class ChooseProcess : MonoBehaviour
 		sKey = "m" + MenuRow + "," + MenuColumn;
 		if (Menus.Contains(sKey))
 		{
-            GameObject o = (GameObject)Menus[sKey];
-            if (GlobalSetting.GetGameObjectEnabled(o) == true)
+            GameObject HilightMenu = (GameObject)Menus[sKey];
+            if (GlobalSetting.GetGameObjectEnabled(HilightMenu) == true)
             {
-                OldHilightMenu = o;
-                SetMenuAction(o, 1);
+                OldHilightMenu = HilightMenu;
+                SetMenuAction(HilightMenu, 1);
             }
             else
             {
@@ -704,8 +704,8 @@ public class ChooseProcess : MonoBehaviour
 				{
 					break;
 				}
-				GameObject o = (GameObject)Menus[sKey];
-				if (o.name == obj.name)
+				GameObject HilightMenu = (GameObject)Menus[sKey];
+				if (HilightMenu.name == obj.name)
 				{
 					if (MenuRow != i)
 					{
@@ -734,8 +734,8 @@ public class ChooseProcess : MonoBehaviour
 				{
 					break;
 				}
-				GameObject o = (GameObject)Menus[sKey];
-				if (o.name == obj.name)
+				GameObject HilightMenu = (GameObject)Menus[sKey];
+				if (HilightMenu.name == obj.name)
 				{
 					Debug.Log("MoveToObject2P.......MenuRow2P="+MenuRow2P+"  MenuColumn2P="+MenuColumn2P+" i="+i+"  j="+j);
 					if (MenuRow2P != i)
@@ -795,10 +795,10 @@ public class ChooseProcess : MonoBehaviour
 		if (Menus.Contains(sKey))
 		{
 			Debug.Log("MoveMenu2P.......sKey="+sKey);
-			GameObject o = (GameObject)Menus[sKey];
-			if (GlobalSetting.GetGameObjectEnabled(o) == true)
+			GameObject HilightMenu = (GameObject)Menus[sKey];
+			if (GlobalSetting.GetGameObjectEnabled(HilightMenu) == true)
 			{
-				MenuChooseButton menu = o.GetComponent<MenuChooseButton>();
+				MenuChooseButton menu = HilightMenu.GetComponent<MenuChooseButton>();
 				int Index = menu.NextStep;
 				// NextStep holds a UI slot, which is turned into a character index before it is
 				// chosen.
@@ -820,9 +820,9 @@ public class ChooseProcess : MonoBehaviour
 		// Taps within 0.5 seconds of the last accepted tap are ignored.
 		if (Time.time<ClickTime) return;
         ClickTime = Time.time+0.5f;
-		GameObject obj=GameObject.Find ("UICamera");
-	    if (!obj) return;
-	    Ray ray=obj.camera.ScreenPointToRay(Input.mousePosition);
+		GameObject CameraObj=GameObject.Find ("UICamera");
+	    if (!CameraObj) return;
+	    Ray ray=CameraObj.camera.ScreenPointToRay(Input.mousePosition);
 	    RaycastHit hit;
 	    if (Physics.Raycast(ray, out hit, Mathf.Infinity))
 	    {

@@ -6,7 +6,7 @@ public class MenuChooseButton : MonoBehaviour {
 	public Texture2D texture2;
 	
 	private GameObject ChooseObj;
-	private ChooseProcess MP;
+	private ChooseProcess CP;
 	
 	public int ChooseType = 0;
 	public int NextStep = 1;
@@ -31,7 +31,7 @@ public class MenuChooseButton : MonoBehaviour {
 		ChooseObj = GameObject.Find("ChooseProcess");
 		if (ChooseObj)
 		{
-			MP = ChooseObj.GetComponent<ChooseProcess>();
+			CP = ChooseObj.GetComponent<ChooseProcess>();
 		}
 	}
 	
@@ -92,7 +92,7 @@ public class MenuChooseButton : MonoBehaviour {
 		
 		ClickTime = Time.time + 0.1f;
 		
-		if (MP == null)
+		if (CP == null)
 		{
 			return;
 		}
@@ -106,7 +106,7 @@ public class MenuChooseButton : MonoBehaviour {
 		
 		if(ChooseType == 0 && NextStep == 1)
 		{
-			MP.GoBack();
+			CP.GoBack();
 		}
 				
 		if (MainProcess.GameMode == (int)EnumGameMode.EnumGameMode_2P && IsMouseMode == true)
@@ -116,7 +116,7 @@ public class MenuChooseButton : MonoBehaviour {
 
 		if(ChooseType == 1)
 		{
-			MP.GoNext();
+			CP.GoNext();
 		}
 		else if(ChooseType == 3)
 		{
@@ -135,17 +135,17 @@ public class MenuChooseButton : MonoBehaviour {
 			if (NextStep == 0)
 			{
 				SoundProcess.SoundPlay((int)ESoundFile.Menu, "MenuConform");
-				MP.GoNext();
+				CP.GoNext();
 			}
 			else
 			{
-				MP.ChooseLevel(NextID);
+				CP.ChooseLevel(NextID);
 			}
 		}
 		else if (ChooseType == 4)
 		{
 			SoundProcess.SoundPlay((int)ESoundFile.Menu, "MenuConform");
-			MP.GoNext();
+			CP.GoNext();
 		}
 	}
 	
@@ -178,7 +178,7 @@ public class MenuChooseButton : MonoBehaviour {
 		
 		if(IsMouseMode && ChooseType != 3)
 		{
-			MP.MoveToObject(gameObject);
+			CP.MoveToObject(gameObject);
 		}
 		
 		SetSelected(true);
@@ -225,7 +225,7 @@ public class MenuChooseButton : MonoBehaviour {
 		{
 			if (isSelected == true)
 			{
-				MP.ChoosePlayer(NextStep);
+				CP.ChoosePlayer(NextStep);
 			}
 			
 			return;
@@ -241,7 +241,7 @@ public class MenuChooseButton : MonoBehaviour {
 		{
 			if (isSelected == true)
 			{
-				MP.ChoosePlace(NextStep);
+				CP.ChoosePlace(NextStep);
 			}
 		}
 

@@ -8,8 +8,8 @@ public class MenuChooseOption : MonoBehaviour
 
 	public int SettingType = 0;
 		
-	private GameObject ChooseObj;
-	private SettingProcess MP;
+	private GameObject SettingObj;
+	private SettingProcess SP;
 	
 	public float NextStep = 0.1f;
 	
@@ -19,10 +19,10 @@ public class MenuChooseOption : MonoBehaviour
 	void Awake() 
 	{
 		gameObject.AddComponent<MeshCollider>();
-		ChooseObj = GameObject.Find("SettingProcess");
-		if (ChooseObj)
+		SettingObj = GameObject.Find("SettingProcess");
+		if (SettingObj)
 		{
-			MP = ChooseObj.GetComponent<SettingProcess>();
+			SP = SettingObj.GetComponent<SettingProcess>();
 		}
 	}
 			
@@ -87,7 +87,7 @@ public class MenuChooseOption : MonoBehaviour
 
 		if(IsMouseMode)
 		{
-			MP.MoveToObject(gameObject);
+			SP.MoveToObject(gameObject);
 		}
 		
 		SetSelected(true);
