@@ -89,15 +89,15 @@ public class DYMsgManager : MonoBehaviour
 			// closed.
 			WaitSwitchGame = false;
 
-			float x;
-			float y;
+			float width;
+			float height;
 			
-			x = 453;
-			y = 214;
+			width = 453;
+			height = 214;
 			
 			GUI.depth = 110;
 			// Centres the 453x214 dialog. On a 1280x720 screen it is drawn at (413.5, 253).
-			GUI.DrawTexture(new Rect(Screen.width/2 - x/2, Screen.height/2 - y/2 , x,y), ErrorMsgPic);
+			GUI.DrawTexture(new Rect(Screen.width/2 - width/2, Screen.height/2 - height/2 , width,height), ErrorMsgPic);
 				
 			float xx;
 			float yy;
@@ -106,7 +106,7 @@ public class DYMsgManager : MonoBehaviour
 			yy = 45.5f;
 
 
-			GUI.Label(new Rect(Screen.width/2 - x/2+30, Screen.height/2 - y/2+40 , x,y), mShowText,myStyle);
+			GUI.Label(new Rect(Screen.width/2 - width/2+30, Screen.height/2 - height/2+40 , width,height), mShowText,myStyle);
 		}
 	}
 

@@ -4,16 +4,15 @@ public class DiamondMove : MonoBehaviour {
 	public Vector3 TargetPosition;
 	public float TargetRate;
 
-	private float StartTime;
+	private float EndTime;
 	private float TotalTime;
 	private Vector3 StartPosition, TargetScale;
 	// Use this for initialization
 	void Start () {
 		StartPosition = transform.position;
 		TotalTime = TargetRate * 2.0f;
-		// This holds the end time, not the start; for example, a TargetRate of 1.5 gives a 3
-		// second glide.
-		StartTime = Time.time + TotalTime;
+		// For example, a TargetRate of 1.5 gives a 3 second glide.
+		EndTime = Time.time + TotalTime;
 
 		TargetScale = transform.localScale * TargetRate;
 		transform.localScale *= 0.0f;
@@ -26,12 +25,12 @@ public class DiamondMove : MonoBehaviour {
 			Destroy(gameObject);
 		}
 		
-		if (Time.time > StartTime) {
+		if (Time.time > EndTime) {
 			return;
 		}
 		
 		// Elapsed fraction runs from 0 to 1 and drives both position and scale.
-		float parameter = TotalTime - (StartTime - Time.time);
+		float parameter = TotalTime - (EndTime - Time.time);
 		parameter /= TotalTime;
 		
 		transform.position = Vector3.Lerp(StartPosition, TargetPosition, parameter);

@@ -20,8 +20,8 @@ public class FPS : MonoBehaviour {
 	void OnGUI()
 	{
 		if (IsShow == false) return;
-		float aVal = Screen.height / 100f;
-		GUI.DrawTexture(new Rect(Screen.width - aVal * 52, Screen.height - aVal * 6, aVal * 50, aVal * 5), picTestVersion);
+		float UnitSpace = Screen.height / 100f;
+		GUI.DrawTexture(new Rect(Screen.width - UnitSpace * 52, Screen.height - UnitSpace * 6, UnitSpace * 50, UnitSpace * 5), picTestVersion);
 		if (GameFifo.DebugMode)
 		{
 			int i = 0;

@@ -214,10 +214,10 @@ public class MAchivementUIManager : MonoBehaviour {
         mInfoUI.transform.localScale = new Vector3(0f, 0f, 1f);
         // mDisableGo is still null if the wall was never opened, and then the bar gets no disable
         // overlay.
-        ListGoClass l=new ListGoClass(mInfoUI.transform.FindChild("Page_B/Achive_Bar1").gameObject,mDisableGo);
-        l.mCup4.layer=LayerMask.NameToLayer("a1");
+        ListGoClass bar=new ListGoClass(mInfoUI.transform.FindChild("Page_B/Achive_Bar1").gameObject,mDisableGo);
+        bar.mCup4.layer=LayerMask.NameToLayer("a1");
         // Pop-ups always render as obtained, whatever the stored mFinish.
-        ShowList(l,mDebugData[iIndex].mText1,mDebugData[iIndex].mText2,mDebugData[iIndex].mCupType,true);
+        ShowList(bar,mDebugData[iIndex].mText1,mDebugData[iIndex].mText2,mDebugData[iIndex].mCupType,true);
         iTween.ScaleTo(mInfoUI, iTween.Hash("x", 1f, "y", 1f, "easeType", "easeOutElastic", "loopType", "none", "time", 1.5f));
         // 3 s on screen in total, half of it taken by the scale-in; a close still pending from an
         // earlier pop-up is dropped.
@@ -334,9 +334,9 @@ public class MAchivementUIManager : MonoBehaviour {
             Destroy(mUI.gameObject);
       }
       // GO到下一頁
-      public void ToPageGO(int iIndex)
+      public void ToPageGO(int iDirection)
       {
-          // iIndex 1 goes to the previous page (tween to cPage1Y), -1 to the next page (cPage3Y).
+          // iDirection 1 goes to the previous page (tween to cPage1Y), -1 to the next page (cPage3Y).
           // Any other value only restarts the lock and redraws the page text.
           if(mWaitTIme!=0)
             return;
@@ -345,7 +345,7 @@ public class MAchivementUIManager : MonoBehaviour {
               iTween.sFinishEven=null;
           mWaitTIme=cMoveTime;
           iTween.sFinishEven+=MoveFinish;
-          if(iIndex==1)
+          if(iDirection==1)
           {
               if(mNowPageIndex==0)
                   return;
@@ -355,7 +355,7 @@ public class MAchivementUIManager : MonoBehaviour {
               // it.
               mNowPageIndex--;
           }
-          else if(iIndex==-1)
+          else if(iDirection==-1)
           {
               if(mNowPageIndex==6)
                   return;
@@ -466,8 +466,8 @@ public class MAchivementUIManager : MonoBehaviour {
       private void ShowPage()
       {
           Debug.Log("TOBI mNowPageIndex=" + mNowPageIndex);
-          int s, e;
-          int c = 0;
+          int first, last;
+          int bar = 0;
           // Clamps the index to 0..6 before it is used to index mDebugData.
           if (mNowPageIndex > 6)
           {
@@ -483,51 +483,51 @@ public class MAchivementUIManager : MonoBehaviour {
           {
               Debug.Log("TOBI 處理第1頁面容器");
               // The index is at most 6, so this range ends by entry 47 and needs no clamp.
-              s=(mNowPageIndex-1)*cPageCount; // 顯現在這頁的成就
-              e=s+cPageCount-1;
-              c=0;
-              for(int i=s;i<=e;i++)
+              first=(mNowPageIndex-1)*cPageCount; // 顯現在這頁的成就
+              last=first+cPageCount-1;
+              bar=0;
+              for(int i=first;i<=last;i++)
               {
-                  ShowList(mPage1ListGo[c],mDebugData[i].mText1,mDebugData[i].mText2,mDebugData[i].mCupType,mDebugData[i].mFinish);
-                  c++;
+                  ShowList(mPage1ListGo[bar],mDebugData[i].mText1,mDebugData[i].mText2,mDebugData[i].mCupType,mDebugData[i].mFinish);
+                  bar++;
               }
           }
-          s=mNowPageIndex*cPageCount;
-          e=s+cPageCount-1;
-          if(e>cMaxList-1)
-              e=cMaxList-1;
-          c=0;
+          first=mNowPageIndex*cPageCount;
+          last=first+cPageCount-1;
+          if(last>cMaxList-1)
+              last=cMaxList-1;
+          bar=0;
           // All eight bars are hidden first, so on the last page only entries 48 and 49 appear and
           // bars 3..8 stay hidden.
           for (int j = 0; j < cPageCount; j++)
               CloseOneList(mPage2ListGo[j]);
           if(mNowPageIndex==6)
           {
-              s=cMaxList-2;
-              e=cMaxList-1;
+              first=cMaxList-2;
+              last=cMaxList-1;
           }
-          for(int i=s;i<=e;i++)
+          for(int i=first;i<=last;i++)
           {
               Debug.Log("TOBI 處理第2頁面容器");
-              ShowList(mPage2ListGo[c], mDebugData[i].mText1, mDebugData[i].mText2, mDebugData[i].mCupType, mDebugData[i].mFinish);
-              c++;
+              ShowList(mPage2ListGo[bar], mDebugData[i].mText1, mDebugData[i].mText2, mDebugData[i].mCupType, mDebugData[i].mFinish);
+              bar++;
           }
           if (mNowPageIndex != cMaxList - 1) // 如果現在不是最後一頁
           {
-              // Example: index 5 gives 48..55, clamped to 48..49; index 6 gives s=56 > 49, so the
+              // Example: index 5 gives 48..55, clamped to 48..49; index 6 gives first=56 > 49, so the
               // loop is skipped and every next-page bar stays hidden.
-              s = (mNowPageIndex + 1) * cPageCount;
-              e = s + cPageCount - 1;
-              if(e>cMaxList-1)
-              e=cMaxList-1;
-              c = 0;
+              first = (mNowPageIndex + 1) * cPageCount;
+              last = first + cPageCount - 1;
+              if(last>cMaxList-1)
+              last=cMaxList-1;
+              bar = 0;
               for (int j = 0; j < cPageCount; j++)
                   CloseOneList(mPage3ListGo[j]);
-              for (int i = s; i <= e; i++)
+              for (int i = first; i <= last; i++)
               {
                   Debug.Log("TOBI 處理第3頁面容器");
-                  ShowList(mPage3ListGo[c], mDebugData[i].mText1, mDebugData[i].mText2, mDebugData[i].mCupType, mDebugData[i].mFinish);
-                  c++;
+                  ShowList(mPage3ListGo[bar], mDebugData[i].mText1, mDebugData[i].mText2, mDebugData[i].mCupType, mDebugData[i].mFinish);
+                  bar++;
               }
           }
       }
