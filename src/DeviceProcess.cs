@@ -246,8 +246,8 @@ public class DeviceProcess : MonoBehaviour {
 		bool IsMouseOn = (MouseX >= left && MouseY >= top && MouseX <= left + width && MouseY <= top + height);
 		// A click counts only on mouse-button release, and only 0.3 s after the previous click, so
 		// repeated OnGUI calls in one frame do not fire it twice.
-		bool IsChangePictue = (IsMouseOn && Input.GetMouseButtonUp(0) && ButtonClickTime + 0.3f < Time.realtimeSinceStartup);
-		if (IsChangePictue && IsMouseOn)
+		bool IsClicked = (IsMouseOn && Input.GetMouseButtonUp(0) && ButtonClickTime + 0.3f < Time.realtimeSinceStartup);
+		if (IsClicked && IsMouseOn)
 		{
 			ButtonClickTime = Time.realtimeSinceStartup;
 		}
@@ -265,12 +265,12 @@ public class DeviceProcess : MonoBehaviour {
 		else ShowPic = btnPic1;
 		GUI.DrawTexture(new Rect(left, top, width, height), ShowPic, ScaleMode.StretchToFill);
 
-		if (IsChangePictue && index >= 0)
+		if (IsClicked && index >= 0)
 		{
 			ButtonIndex = index;
 			ChooseButton();
 		}
-		return IsChangePictue;
+		return IsClicked;
 	}
 
 	/// <summary>
